@@ -1,0 +1,15 @@
+/*
+ * Declares an empty component with no fields or behaviour.
+ */
+using UnityEngine;
+using DataController;
+using SimpleJSON;
+using RM;
+using UM;
+using FM;
+
+class BroadcastMenu : MonoBehaviour {
+
+	
+
+}

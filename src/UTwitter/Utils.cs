@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace UTwitter
+{
+	public class RequestTokenResponse {
+		public string Token { get; set; }
+		public string TokenSecret { get; set; }
+	}
+	public class AccessTokenResponse {
+		public string Token { get; set; }
+		public string TokenSecret { get; set; }
+		public string UserId { get; set; }
+		public string ScreenName { get; set; }
+	}
+}
