@@ -1,11 +1,9 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using Facebook;
 
 using System.Collections.Generic;
 
-using Facebook.MiniJSON;
 
 public class AlignmentManager : MonoBehaviour {
 

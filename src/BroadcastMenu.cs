@@ -2,8 +2,6 @@
  * Declares an empty component with no fields or behaviour.
  */
 using UnityEngine;
-using DataController;
-using SimpleJSON;
 using RM;
 using UM;
 using FM;

@@ -8,6 +8,7 @@
  * zero or less.
  */
 using UnityEngine;
+using DB.Skill;
 using RM;
 using FM;
 

@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using UnityEngine;
-using Facebook.Unity;
 
 public class FriendPermissionsManager : MonoBehaviour
 {

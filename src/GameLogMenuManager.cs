@@ -9,7 +9,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using DataController;
 using RM;
 using FM;
 using UnityEngine.UI;

@@ -843,7 +843,7 @@ public class PartyManager : MonoBehaviour
 
         string currentSocialNetwork = null;
         string otherSocialNetwork = null;
-        UM.Utils.getSocialNetworkUserIDs(socialNetwork, ref currentSocialNetwork, ref otherSocialNetwork);
+        UM.Utils.getSocialNetworkUserIDs(socialNetwork, out currentSocialNetwork, out otherSocialNetwork);
         int userID = userManager.GetUserIDBySocialNetworkID(friendID, otherSocialNetwork);
 
 

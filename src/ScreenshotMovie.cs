@@ -2,6 +2,7 @@ using System.Collections;
 using UnityEngine;
 using System.IO;
 using RM;
+using UM;
 using System.Threading;
 using System.Linq;
 using UnityEngine.UI;

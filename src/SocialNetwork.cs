@@ -270,7 +270,7 @@ public abstract class SocialNetwork : MonoBehaviour {
 		}
 	}
 
-	public void PreviewRequest(string socialNetwork , UnityAction YesEvent , string typeRequest , string additionalInfo = null) {
+	public void PreviewRequest(string socialNetwork , UnityAction YesEvent , string typeRequest = null , string additionalInfo = null) {
 		String story = GetObjectToSend (typeRequest);
 		StartCoroutine (requestManager.PreviewRequest (socialNetwork, story, typeRequest, (ret) => {
 			if (ret != null) {

@@ -6,16 +6,11 @@
  * belongs to the screen currently shown. The record button also turns grey on pointer down through
  * an event trigger.
  */
-using DataController;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using SimpleJSON;
 using UM;
-using TG;
 using FM;
-using PM;
-using FS;
 /**
  * This class is the manager of Social Share: take that as reference
  **/

@@ -29,4 +29,6 @@ public class VideoFrameExtraction
         this.videoUrl = videoUrl;
     }
     #endregion
+
+    public UnityEngine.Texture2D GetFrame() { throw new NotImplementedException(); }
 }

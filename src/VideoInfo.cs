@@ -28,4 +28,6 @@ public class VideoInfo
         this.videoUrl = videoUrl;
     }
     #endregion
+
+    public ShareVideo GetVideoInfo() { throw new NotImplementedException(); }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using FB;
-using Google;
 using UnityEngine;
 using Utils = UM.Utils;
 using UTwitter;
@@ -157,7 +155,7 @@ public partial class VideoMenuManager : ShareScrollListFilesManager
             Cancel,
             script, message, texVideo, descriptionDate);};
 
-        (LastShareAction)(null);
+        LastShareAction(null);
     }
 
     protected override void Share(string message=null, string title=null)

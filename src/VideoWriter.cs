@@ -84,4 +84,8 @@ public unsafe class VideoWriter
     //Local variable of the file path in
     private string inFilePath;
     #endregion
+
+    public void Init() { throw new NotImplementedException(); }
+    public void AddFrames() { throw new NotImplementedException(); }
+    public void Close() { throw new NotImplementedException(); }
 }
