@@ -36,6 +36,14 @@ public class StoredCharacterInformation {
 		CharacterPersonalityTraits.Add(ResourceManager.PersonalityTrait.Reluctant, 0);
 		CharacterPersonalityTraits.Add(ResourceManager.PersonalityTrait.Diplomatic, 0);
 		CharacterPersonalityTraits.Add(ResourceManager.PersonalityTrait.Cunning, 0);
+		CharacterPersonalityTraits.Add(ResourceManager.PersonalityTrait.Muscular, 0);
+		CharacterPersonalityTraits.Add(ResourceManager.PersonalityTrait.Neat, 0);
+		CharacterPersonalityTraits.Add(ResourceManager.PersonalityTrait.Tallness, 0);
+		CharacterPersonalityTraits.Add(ResourceManager.PersonalityTrait.Appearance, 0);
+		CharacterPersonalityTraits.Add(ResourceManager.PersonalityTrait.Tempo, 0);
+		CharacterPersonalityTraits.Add(ResourceManager.PersonalityTrait.Hair, 0);
+		CharacterPersonalityTraits.Add(ResourceManager.PersonalityTrait.Sociability, 0);
+		CharacterPersonalityTraits.Add(ResourceManager.PersonalityTrait.Seriousness, 0);
 		CharacterStats = new Dictionary<ResourceManager.Stats, int>();
 		CharacterStats.Add(ResourceManager.Stats.Strength, 0);
 		CharacterStats.Add(ResourceManager.Stats.Vitality, 0);

@@ -310,7 +310,6 @@ namespace FM
             if (!File.Exists(filePath))
             {
                 File.Create(filePath).Dispose();
-                return;
             }
             
             JsonObject mainObject = new JsonObject();
@@ -512,7 +511,6 @@ namespace FM
             if (!File.Exists(filePath))
             {
                 File.Create(filePath).Dispose();
-                return;
             }
             
             JsonObject mainObject = new JsonObject();

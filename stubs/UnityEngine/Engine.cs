@@ -111,6 +111,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Takes an object out of the scene and keeps it as a prefab for Instantiate, as an asset is kept.</summary>
+        public static GameObject Prefab(GameObject g)
+        {
+            foreach (var d in Subtree(g).ToList()) objects.Remove(d);
+            return g;
+        }
+
         public static void PressKey(KeyCode key) { keysPending.Add(key); }
 
         /// <summary>A pointer click as the EventSystem gives it: down, up and click to every handler, then the control.</summary>
@@ -149,7 +156,11 @@ namespace UnityEngine
         {
             var sb = new StringBuilder();
             foreach (var t in ActiveComponents().OfType<Text>())
-                if (t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text)) sb.AppendLine(PathOf(t.gameObject) + ": " + t.text.Replace("\n", " | "));
+                if (t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text))
+                {
+                    var control = t.transform.parent == null ? null : t.transform.parent.GetComponent<Selectable>();
+                    sb.AppendLine(PathOf(t.gameObject) + ": " + t.text.Replace("\n", " | ") + (control != null && !control.IsInteractable() ? " [off]" : ""));
+                }
             foreach (var line in LastGui) sb.AppendLine("GUI " + line);
             return sb.ToString();
         }

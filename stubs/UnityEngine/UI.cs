@@ -161,6 +161,7 @@ namespace UnityEngine.UI
             {
                 current = value ?? "";
                 if (textComponent != null) textComponent.text = current;
+                if (placeholder != null) placeholder.enabled = current.Length == 0;
             }
         }
     }
