@@ -37,6 +37,7 @@ public static class Player
         PlayerPrefs.Reload();
         Engine.QuitRequested = false;
         Engine.RegisterScene("MainMenu", MainMenuScene.Build);
+        Engine.RegisterScene("Overworld", OverworldScene.Build);
         Engine.LoadScene("MainMenu");
         Engine.Run(0.2f);
     }

@@ -23,8 +23,16 @@ namespace UTwitter
 
         public AccessTokenResponse AccessTokenResponse { get { throw new NotImplementedException(); } }
 
-        public void Enable() { throw new NotImplementedException(); }
-        public override void Disable() { throw new NotImplementedException(); }
+        public void Enable()
+        {
+            twitterManager.enabled = true;
+        }
+
+        public override void Disable()
+        {
+            LogOutBt.gameObject.SetActive(false);
+            twitterManager.enabled = false;
+        }
         public override void ExecuteActionAfterLogin(Action result) { throw new NotImplementedException(); }
         public bool isUserAuthenticated() { throw new NotImplementedException(); }
         public void VerifyCredencials(Button logOutButton) { throw new NotImplementedException(); }

@@ -165,13 +165,18 @@ namespace UnityEngine
             return sb.ToString();
         }
 
+        /// <summary>An object by its path; a step may also name a child by the text it shows.</summary>
         public static GameObject FindPath(string path)
         {
-            string[] parts = path.Split(new[] { '/' }, 2);
+            string[] parts = path.Split('/');
             foreach (var root in Roots().Where(g => g.name == parts[0]))
             {
-                if (parts.Length == 1) return root;
-                Transform t = root.transform.Find(parts[1]);
+                Transform t = root.transform;
+                foreach (string part in parts.Skip(1))
+                {
+                    if (t == null) break;
+                    t = t.Find(part) ?? t.children.FirstOrDefault(c => !c.destroyed && c.GetComponentsInChildren<Text>().Any(x => x.text == part));
+                }
                 if (t != null) return t.gameObject;
             }
             return null;
