@@ -38,6 +38,8 @@ public static class Player
         Engine.QuitRequested = false;
         Engine.RegisterScene("MainMenu", MainMenuScene.Build);
         Engine.RegisterScene("Overworld", OverworldScene.Build);
+        Engine.RegisterScene("TutorialCombat", CombatScenes.Tutorial);
+        Engine.RegisterScene("TestCombat", CombatScenes.Test);
         Engine.LoadScene("MainMenu");
         Engine.Run(0.2f);
     }
