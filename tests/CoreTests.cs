@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using FM;
+using RM;
+using UnityEngine;
+using Xunit;
+
+public class CoreTests : PlayerTest
+{
+    [Fact]
+    public void GameLogKeepsStoriesNewestFirstWithoutDuplicates()
+    {
+        FileManager.DeleteGameLogFile();
+        FileManager.WriteGamelogFile();
+        FileManager.AddNewStory("Met Capsulove");
+        FileManager.AddNewStory("Met Capsulove");
+        FileManager.AddNewStory("Beat the ogre");
+        var stories = FileManager.LoadGamelogFromFile().Select(s => s.description.Split('\n')[0]).ToList();
+        Assert.Equal(new[] { "Beat the ogre", "Met Capsulove", "Started playing Adventure! The Paladin Order" }, stories);
+        Assert.NotNull(FileManager.GetStoryByDescription("Beat the ogre - shared"));
+        FileManager.DeleteGameLogFile();
+        Assert.Empty(FileManager.LoadGamelogFromFile());
+    }
+
+    [Fact]
+    public void CharacterFileIsSavedThenLoadedAndAMissingKeyIsRefused()
+    {
+        var record = new StoredCharacterInformation { CharacterName = "Mira", CharacterAlignment = ResourceManager.Alignment.Chaotic,
+            CharacterBackground = ResourceManager.Background.Rebel, CharacterGold = 7 };
+        record.CharacterStats[ResourceManager.Stats.Agility] = 30;
+        FileManager.SaveStoredCharacterInformation(record);
+        var loaded = FileManager.LoadStoredCharacterInformation("Mira");
+        Assert.Equal(ResourceManager.Alignment.Chaotic, loaded.CharacterAlignment);
+        Assert.Equal(7, loaded.CharacterGold);
+        Assert.Equal(30, loaded.CharacterStats[ResourceManager.Stats.Agility]);
+        string path = Application.streamingAssetsPath + "/Characters/mira.json";
+        File.WriteAllText(path, File.ReadAllText(path).Replace("\"character_gold\"", "\"gold\""));
+        Assert.Null(FileManager.LoadStoredCharacterInformation("Mira"));
+    }
+
+    [Fact]
+    public void PartyFileHoldsOneFriendUntilDeleted()
+    {
+        FileManager.WritePartySkillFile("http://pic", "Ana", 10);
+        FileManager.WritePartySkillFile("http://other", "Bo", 3);
+        Assert.Equal("Ana", FileManager.GetDummySkillParty()["friendName"]);
+        FileManager.DeletePartyFile();
+        Assert.Null(FileManager.GetDummySkillParty());
+    }
+
+    [Fact]
+    public void HealthAndManaFollowStrengthAndIntellect()
+    {
+        var stats = StatsManager.GetInstance();
+        Assert.Equal(300, stats.CalculateMaximumHealth(30));
+        Assert.Equal(2000, stats.CalculateMaximumHealth(200));
+        Assert.Equal(150, stats.CalculateMaximumMana(30));
+    }
+
+    [Fact]
+    public void ItemsAreFoundByIdAndName()
+    {
+        var items = ItemManager.GetInstance();
+        Assert.Equal("Neutralizer", items.GetItemByItemID(11).Name);
+        Assert.Equal(14, items.GetItemByItemName("Bomb").ItemID);
+        Assert.IsType<Lance>(items.GetWeaponByItemID(5));
+    }
+
+    [Fact]
+    public void DialogueIsLoadedWithChoicesAndEvents()
+    {
+        var npc = new GameObject("Capsulove").AddComponent<NPC>();
+        npc.npcName = "Capsulove";
+        List<DialogueTree> trees = FileManager.LoadDialogueFromFile(npc);
+        var lines = trees[0].ListOfDialogueLines;
+        Assert.Equal(1, lines[0].DialogueEventID);
+        var yes = lines[1].Choices.Single(c => c.ChoiceText == "Yes");
+        Assert.Equal(2, yes.IndexToMove);
+        Assert.Equal(2, yes.ChoiceEventID);
+        Assert.Equal(0, lines[1].Choices.Single(c => c.ChoiceText == "No").ChoiceEventID);
+    }
+}

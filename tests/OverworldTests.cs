@@ -1,0 +1,108 @@
+using System.Linq;
+using RM;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class OverworldTests : PlayerTest
+{
+    public OverworldTests()
+    {
+        Do("click Canvas/MainMenuPanel/NewGame",
+            "click Canvas/CharacterCreatorPanel/ButtonsPanel/Alignment", "click Canvas/CharacterCreatorPanel/FieldsPanel/AlignmentPanel/Lawful",
+            "click Canvas/CharacterCreatorPanel/ButtonsPanel/Background", "click Canvas/CharacterCreatorPanel/FieldsPanel/BackgroundPanel/Hero",
+            "click Canvas/CharacterCreatorPanel/ButtonsPanel/Base", "type Canvas/CharacterCreatorPanel/FieldsPanel/BaseInfoPanel/Name Arthur",
+            "click Canvas/CharacterCreatorPanel/Done", "wait 1");
+    }
+
+    OWItem Slot(int index) { return Find<OWItem>("Canvas/CharacterPanel/InventoryPanel/Slots/Slot" + index); }
+
+    [Fact]
+    public void HudShowsTheSavedCharacterAndColoursHealth()
+    {
+        Assert.Contains("Canvas/HUD/Name: Arthur", Screen());
+        Assert.Contains("Canvas/HUD/Health/HMHLabel: 300/300", Screen());
+        var player = GameObject.FindGameObjectWithTag("Player").GetComponent<OWPlayer>();
+        player.HealthPoints = 30;
+        Do("wait 0.1");
+        Assert.Equal(HC.HexConverter.RGBtoColor(255f, 69f, 0f).r, Find<Image>("Canvas/HUD/Health/Fill Area/Fill").color.r);
+    }
+
+    [Fact]
+    public void TalkingGivesThePotionAndTheLetterQuest()
+    {
+        Do("walk Capsulove");
+        Assert.Contains("Canvas/PromptPanel: Press E to interact", Screen());
+        Do("key E", "key E", "click Canvas/ChoicesPanel/Yes", "key E");
+        Assert.Equal("Potion", Slot(0).ItemName);
+        Assert.Equal("Capsulove's Letter", Slot(1).ItemName);
+        Do("key J");
+        Assert.Contains("JournalPanel/Quests/Letter to Capsuley", Screen());
+        Do("click Canvas/CharacterPanel/JournalPanel/Quests/Letter to Capsuley");
+        Assert.DoesNotContain("Show quest details", Screen());
+    }
+
+    [Fact]
+    public void MentorRefusesWithoutItsTraitAndWalkingAwayResets()
+    {
+        Do("walk Merlin", "key E");
+        Assert.DoesNotContain("DialoguePanel", Screen());
+        Do("walk Capsulove", "key E", "walk TreasureChest", "walk Capsulove", "key E");
+        Assert.Contains("Hello, traveller!", Screen());
+    }
+
+    [Fact]
+    public void ChestGivesGoldAndTheShopSellsForIt()
+    {
+        Do("walk Capsuley", "key E");
+        Do("key E", "wait 0.2");
+        Do("click Canvas/ShopPanel/Content/Antidote");
+        Assert.Equal(0, Slot(0).ItemID);
+        Do("walk TreasureChest", "key E");
+        Assert.Contains("You found 100 Gold!!!", Screen());
+        Assert.Equal(100, GameObject.FindGameObjectWithTag("Player").GetComponent<OWPlayer>().Gold);
+        Do("wait 2", "walk Capsuley", "key E", "key E", "wait 0.2", "click Canvas/ShopPanel/Content/Antidote");
+        Assert.Equal("Antidote", Slot(0).ItemName);
+        Assert.Equal(90, GameObject.FindGameObjectWithTag("Player").GetComponent<OWPlayer>().Gold);
+        Assert.Null(GameObject.Find("Antidote"));
+    }
+
+    [Fact]
+    public void InventoryStacksRemovesAndTheEquipmentSlotGivesItsItemBack()
+    {
+        var inventory = InventoryManager.GetInstance();
+        inventory.AddToInventory(new Potion());
+        inventory.AddToInventory(new Potion());
+        inventory.AddToInventory(new Bomb());
+        Assert.Contains("Amount: 2", Slot(0).amountText.GetComponent<Text>().text);
+        inventory.RemoveFromInventory(2);
+        inventory.RemoveFromInventory(2);
+        Assert.Equal(0, Slot(0).ItemID);
+        inventory.AddToInventory(new Antidote());
+        Assert.Equal("Antidote", Slot(0).ItemName);
+        Do("key I", "click Canvas/CharacterPanel/InventoryPanel/Equipment/Weapon");
+        Assert.Equal("Wooden Stick", Slot(2).ItemName);
+    }
+
+    [Fact]
+    public void PanelsAndMenuOpenByKeys()
+    {
+        Do("key C");
+        Assert.Contains("InfoPanel/Name: CharacterName: Arthur", Screen());
+        Do("key Escape");
+        Assert.Contains("MenuPanel/Continue", Screen());
+        Do("click Canvas/MenuPanel/Continue");
+        Assert.DoesNotContain("MenuPanel", Screen());
+    }
+
+    [Fact]
+    public void LeonidasGivesTheOgreQuestAndTheFightLoadsCombat()
+    {
+        Do("walk Leonidas", "key E", "key E", "click Canvas/ChoicesPanel/Rational");
+        var player = GameObject.FindGameObjectWithTag("Player").GetComponent<OWPlayer>();
+        Assert.Equal(10, player.ThisPersonalityTraits[ResourceManager.PersonalityTrait.Rational]);
+        Do("walk Ogre", "key E", "click Canvas/ChoicesPanel/Yes", "wait 0.5");
+        Assert.Equal("TutorialCombat", Application.loadedLevelName);
+        Assert.NotNull(FM.FileManager.LoadCombatCharacterInformation("Arthur"));
+    }
+}
