@@ -105,7 +105,7 @@ public static class CombatScenes
             character.maxManaPoints = character.manaPoints = 40;
             return character;
         }
-        Character("Player", "Player", new Vector3(0, 0, 0), 10, false).gameObject.AddComponent<CombatInput>();
+        Character("Player", "Player", new Vector3(0, 0, 0), 15, false).gameObject.AddComponent<CombatInput>();
         Character("Skeleton", "Enemy", new Vector3(-3, 0, 8), 12, true);
         Character("Goblin", "Enemy", new Vector3(3, 0, 8), 5, true);
         SocialLayer.Add("shortCutsCombat");

@@ -89,6 +89,7 @@ public class OldCharacter : MonoBehaviour {
 	/// coroutine turns the flag off.
 	/// </summary>
 	private bool toDrawDamagePopup;
+	private int damageDealt;
     	
 	//GUISkins and Textures
 	public GUISkin healthBarSkin;
@@ -134,8 +135,8 @@ public class OldCharacter : MonoBehaviour {
 	}
 
 	IEnumerator DrawDamagePopup(){
-		// Always shows the same fixed text, whatever damage was dealt.
-		GUI.Box(new Rect(dpScreenPosition.x, dpScreenPosition.y, 50, 25), "9999");
+		// Shows the damage the last attack dealt.
+		GUI.Box(new Rect(dpScreenPosition.x, dpScreenPosition.y, 50, 25), damageDealt.ToString());
 		yield return new WaitForSeconds(2);
 		toDrawDamagePopup = false;
 	}
@@ -177,7 +178,9 @@ public class OldCharacter : MonoBehaviour {
 		returnToLocation = true;
 		OldCharacter targetEnemyCharacter = targetEnemy.GetComponent<OldCharacter>();
 		
+		int healthBefore = targetEnemyCharacter.healthPoints;
 		targetEnemyCharacter.DoDamage();
+		damageDealt = healthBefore - targetEnemyCharacter.healthPoints;
 
 		MeshRenderer skeletonObjectToGetRenderer = targetEnemy.GetComponentInChildren<MeshRenderer>();
 		// Aims the popup at the centre of the target's first child renderer, with y flipped from

@@ -31,10 +31,10 @@ public class TestCharacter : OldCharacter {
             GUI.BeginGroup(new Rect(Screen.width / 2, Screen.height - ResourceManager.ORDERS_BAR_HEIGHT, Screen.width / 2, ResourceManager.ORDERS_BAR_HEIGHT));
 
             GUI.Label(new Rect(20, 0, 20, 20), "HP");
-            GUI.Label(new Rect(50, 0, 50, 20), "100/100");
+            GUI.Label(new Rect(50, 0, 50, 20), healthPoints + "/" + maxHealthPoints);
             
             GUI.Label(new Rect(120, 0, 20, 20), "MP");
-            GUI.Label(new Rect(150, 0, 50, 20), "50/50");
+            GUI.Label(new Rect(150, 0, 50, 20), manaPoints + "/" + maxManaPoints);
 
             GUI.Box(new Rect(20, 20, 200, 20), string.Empty);
             GUI.skin = healthBarSkin;

@@ -1,0 +1,86 @@
+using System.IO;
+using System.Linq;
+using RM;
+using UnityEngine;
+using Xunit;
+
+public class CombatTests : PlayerTest
+{
+    void Record(int health, bool neutralizer = false)
+    {
+        PlayerPrefs.SetString("character_name", "Arthur");
+        File.WriteAllText(Application.streamingAssetsPath + "/Characters/arthur_combat.json",
+            "{\"character_name\":\"Arthur\",\"character_max_health\":300,\"character_health\":" + health + ",\"character_max_mana\":50,\"character_mana\":50," +
+            "\"character_stats\":{\"Strength\":30,\"Vitality\":10,\"Agility\":10,\"Reflex\":0,\"Intellect\":10,\"Knowledge\":0}," +
+            "\"character_equipment\":{},\"has_neutralizer\":" + (neutralizer ? "true" : "false") + "}");
+        Do("load TutorialCombat");
+    }
+
+    Enemy Ogre { get { return GameObject.Find("Ogre").GetComponent<Enemy>(); } }
+
+    [Fact]
+    public void TurnsFollowAgilityAndAnAttackIsAnsweredByTheOgre()
+    {
+        Record(300);
+        Assert.Contains("Canvas/TurnQueue/Turn0/Text: Ogre", Screen());
+        Assert.Contains("Canvas/TurnQueue/Turn1/Text: Arthur", Screen());
+        Do("wait 2.5", "click Canvas/Actions/Attack", "wait 6");
+        Assert.True(Ogre.Health < 60);
+        Assert.Equal(5, Ogre.OgreScript.EnemyPersonalityTraits[ResourceManager.PersonalityTrait.Violent]);
+        Assert.True(GameObject.FindGameObjectWithTag("Player").GetComponent<Character>().Health < 300);
+        Assert.Contains("Canvas/Actions/Attack/Text: Attack\n", Screen());
+    }
+
+    [Fact]
+    public void TheNeutralizerEndsTheBattle()
+    {
+        Record(300, true);
+        Do("wait 2.5", "click Canvas/Actions/Item", "click Canvas/ItemPanel/Neutralizer", "wait 0.5");
+        Assert.Equal("Overworld", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void SpellsWinAndTheDeathPanelShowsWhenThePlayerFalls()
+    {
+        Record(5);
+        Do("wait 2.5", "click Canvas/Actions/Spell", "click Canvas/SpellPanel/Fireball", "wait 3");
+        Assert.True(Ogre.Health < 60);
+        Assert.Contains("Canvas/DeathPanel/Text: You have fallen.", Screen());
+    }
+
+    [Fact]
+    public void OgreUsesTheSkillOfItsHighestTrait()
+    {
+        Record(300);
+        var ai = new OgreAI();
+        var player = GameObject.FindGameObjectWithTag("Player").GetComponent<Character>();
+        int before = player.Health;
+        ai.Decide(Ogre.gameObject);
+        Assert.Equal(before, player.Health);
+        Ogre.IncreaseTrait(ResourceManager.PersonalityTrait.Rational, 5);
+        Ogre.IncreaseTrait(ResourceManager.PersonalityTrait.Violent, 5);
+        ai.Decide(Ogre.gameObject);
+        Assert.Equal("Mind Blast", Find<UnityEngine.UI.Text>("Canvas/Popup/Text").text);
+    }
+
+    [Fact]
+    public void FriendSkillShowsTheFriendAndIsUsedOnce()
+    {
+        FM.FileManager.WritePartySkillFile("http://127.0.0.1:9/none.png", "Ana", 10);
+        Record(300);
+        Do("wait 2.5", "click Canvas/FriendSkill");
+        Assert.Contains("Canvas/FriendPopup/Text: Ana |  Skill: Waterspout", Screen());
+        Assert.True(Ogre.Health < 60);
+        Assert.Null(FM.FileManager.GetDummySkillParty());
+    }
+
+    [Fact]
+    public void OlderBattleAttacksAnEnemyChosenByKeys()
+    {
+        Do("load TestCombat", "wait 0.5");
+        Assert.Contains("GUI Box (10,10) Player", Screen());
+        Do("key Z", "key Z", "wait 4");
+        var hurt = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<OldCharacter>().healthPoints);
+        Assert.Contains(70, hurt);
+    }
+}
