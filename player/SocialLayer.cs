@@ -108,6 +108,7 @@ public static class SocialLayer
         share.twButton = Button("Twitter", dialog, "Twitter");
         share.ytButton = Button("YouTube", dialog, "YouTube");
         share.googleButton = Button("Google", dialog, "Google");
+        share.ytButton.interactable = share.googleButton.interactable = false;
 
         // Input dialog
         var inputPanel = Go("InputDialog", canvas, false);

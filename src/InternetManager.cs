@@ -74,7 +74,7 @@ public class InternetManager : MonoBehaviour {
     }
 
     public static IEnumerator checkInternetConnectionWithGooglePing(Action<bool> action) {
-        var www = new WWW("http://google.com");
+        var www = new WWW(RM.ResourceManager.INTERNET_CHECK_URL);
         yield return www;
         if (www.error != null) {
             action(false);

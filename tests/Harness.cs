@@ -8,6 +8,21 @@ using Xunit;
 /// <summary>Starts the player on a fresh data folder, as a user starts the game.</summary>
 public abstract class PlayerTest : IDisposable
 {
+    /// <summary>The stand-in server, in-process on a free loopback port, with both settings pointing at it.</summary>
+    protected static readonly StandInServer server = StartServer();
+
+    static StandInServer StartServer()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        var started = new StandInServer(port) { Print = line => { } };
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", started.Url);
+        Environment.SetEnvironmentVariable("SOCIAL_API_URL", started.Url);
+        return started;
+    }
+
     protected readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
     protected PlayerTest()
@@ -22,6 +37,13 @@ public abstract class PlayerTest : IDisposable
     }
 
     protected string Screen() { return Player.Execute("show"); }
+
+    /// <summary>Runs frames until the screen shows the text, for at most the given seconds.</summary>
+    protected string WaitFor(string text, float seconds = 8)
+    {
+        for (float waited = 0; waited < seconds && !Screen().Contains(text); waited += 0.2f) Player.Execute("wait 0.2");
+        return Screen();
+    }
 
     protected T Find<T>(string path) where T : Component { return Engine.FindPath(path).GetComponent<T>(); }
 

@@ -175,7 +175,7 @@ namespace UnityEngine
                 foreach (string part in parts.Skip(1))
                 {
                     if (t == null) break;
-                    t = t.Find(part) ?? t.children.FirstOrDefault(c => !c.destroyed && c.GetComponentsInChildren<Text>().Any(x => x.text == part));
+                    t = t.Find(part) ?? t.children.FirstOrDefault(c => !c.destroyed && c.GetComponentsInChildren<Text>().Any(x => x.text == part || x.text.StartsWith(part + "\n")));
                 }
                 if (t != null) return t.gameObject;
             }

@@ -1,0 +1,99 @@
+using System.Linq;
+using RM;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SocialTests : PlayerTest
+{
+    const string List = "SocialCanvas/ShareOverlay/SelectPanel/";
+    const string Dialog = "SocialCanvas/ShareDialog/";
+
+    void AddStory(string story)
+    {
+        Do("click " + List + "AddStory", "type SocialCanvas/InputDialog/Input " + story, "click SocialCanvas/InputDialog/Yes");
+    }
+
+    void Share(string story, params string[] networks)
+    {
+        Do("click " + List + "GameLogView/Content/" + story);
+        foreach (string network in networks) Do("click " + Dialog + network);
+        Do("click " + Dialog + "Yes");
+    }
+
+    void OpenGameLog() { Do("wait 1.2", "click Canvas/MainMenuPanel/Share", "click SocialCanvas/ShareOverlay/ShareMenu/GameLog"); }
+
+    [Fact]
+    public void NoticesInternetIconAndOverlayMenu()
+    {
+        Do("wait 2", "click SocialCanvas/InternetIcon");
+        Assert.Contains("NotificationText:  Internet is available!", Screen());
+        Do("click SocialCanvas/SocialToolbar/CraftButton");
+        Assert.Contains("Craft is currrently not supported", Screen());
+        Do("wait 3.2");
+        Assert.DoesNotContain("NotificationText", Screen());
+        Do("click Canvas/MainMenuPanel/Share", "click SocialCanvas/ShareOverlay/ShareMenu/Broadcast");
+        Assert.Contains("Broadcast is currrently not supported", Screen());
+        Do("click SocialCanvas/ShareOverlay/ShareMenu/Back");
+        Assert.DoesNotContain("ShareOverlay", Screen());
+    }
+
+    [Fact]
+    public void GameLogAddsStoriesAndRefusesAnEmptyOne()
+    {
+        OpenGameLog();
+        AddStory("Met a dragon");
+        Assert.Contains("GameLogView/Content/ShareItem(Clone)/Description: Met a dragon", Screen());
+        Do("click " + List + "AddStory", "type SocialCanvas/InputDialog/Input", "click SocialCanvas/InputDialog/Yes");
+        Assert.Contains("You cannot add a empty story!", Screen());
+        Do("click " + List + "GameLogView/Content/Met a dragon", "click " + Dialog + "Yes");
+        Assert.Contains("Please choose one or more social networks", Screen());
+        Assert.Contains(Dialog + "Title: Post to wall", Screen());
+    }
+
+    [Fact]
+    public void FacebookLogInShareDuplicateQuestionAndLogOut()
+    {
+        OpenGameLog();
+        AddStory("First steps");
+        Share("First steps", "Facebook");
+        WaitFor("Your Facebook post has been shared!");
+        Assert.Equal("1001", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_FB_FACEBOOK_ID));
+        Assert.Equal("Arthur", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_FB_FIRST_NAME));
+        Assert.Equal("min21", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_FB_AGE_RANGE));
+        AddStory("Beat the ogre");
+        Do("wait 3.2");
+        Share("Beat the ogre", "Facebook");
+        Assert.Contains("Your Facebook post has been shared!", WaitFor("Your Facebook post has been shared!"));
+        Do("wait 1");
+        Assert.Contains("POST /user/update", string.Join("\n", server.Calls));
+        var story = server.Records("story").Last();
+        Assert.StartsWith("Beat the ogre", (string)story["Description"]);
+        Assert.Contains(server.Records("request"), r => (int)r["StoryID"] == (int)story["id"] && (string)r["SocialNetwork"] == "Facebook");
+        Share("Beat the ogre", "Facebook");
+        Assert.Contains("GenericDialog/Title: Duplicate story", WaitFor("GenericDialog/Title"));
+        Do("click SocialCanvas/GenericDialog/DontAsk", "click SocialCanvas/GenericDialog/Yes", "wait 1");
+        Assert.Contains("You can not share the same facebook message twice", WaitFor("You can not share"));
+        Assert.True(UM.Utils.GetBool(ResourceManager.DUPLICATE_REQUEST_PERMISSION));
+        Do("click SocialCanvas/ShareOverlay/FacebookLogOut");
+        Assert.Equal("", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_FB_ACCESS_TOKEN));
+    }
+
+    [Fact]
+    public void GoogleLogInRefreshesAnInvalidTokenAndPosts()
+    {
+        OpenGameLog();
+        Do("wait 1");
+        GameLogMenuManager.Instance().ShareGoogle();
+        Do("wait 2");
+        Assert.NotEqual("", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_GOOGLE_REFRESH_TOKEN));
+        Do("wait 1");
+        Assert.Equal("3001", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_GOOGLE_GOOGLE_ID));
+        Assert.Contains(server.Posts, p => p.StartsWith("google "));
+        PlayerPrefs.SetString(ResourceManager.PLAYER_PREFS_GOOGLE_ACCESS_TOKEN, "expired");
+        int refreshes = server.Calls.Count(c => c.Path.EndsWith("oauth2/v4/token"));
+        Do("load MainMenu", "wait 1.2", "click Canvas/MainMenuPanel/Share", "wait 1");
+        Assert.True(server.Calls.Count(c => c.Path.EndsWith("oauth2/v4/token")) > refreshes);
+        Assert.Contains("GoogleLogOut/Text: Log out of Google", Screen());
+    }
+}
