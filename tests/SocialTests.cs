@@ -21,19 +21,26 @@ public class SocialTests : PlayerTest
         Do("click " + Dialog + "Yes");
     }
 
+    /// <summary>Clicks and reads the screen frame by frame until the notice shows (the notice timer is shared by every notice).</summary>
+    string Notice(string path, string notice)
+    {
+        Engine.Click(Engine.FindPath(path));
+        for (int frame = 0; frame < 10 && !Screen().Contains(notice); frame++) Engine.Frame();
+        return Screen();
+    }
+
     void OpenGameLog() { Do("wait 1.2", "click Canvas/MainMenuPanel/Share", "click SocialCanvas/ShareOverlay/ShareMenu/GameLog"); }
 
     [Fact]
     public void NoticesInternetIconAndOverlayMenu()
     {
-        Do("wait 2", "click SocialCanvas/InternetIcon");
-        Assert.Contains("NotificationText:  Internet is available!", Screen());
-        Do("click SocialCanvas/SocialToolbar/CraftButton");
-        Assert.Contains("Craft is currrently not supported", Screen());
+        Do("wait 2");
+        Assert.Contains("NotificationText:  Internet is available!", Notice("SocialCanvas/InternetIcon", "Internet is available!"));
+        Assert.Contains("Craft is currrently not supported", Notice("SocialCanvas/SocialToolbar/CraftButton", "Craft"));
         Do("wait 3.2");
         Assert.DoesNotContain("NotificationText", Screen());
-        Do("click Canvas/MainMenuPanel/Share", "click SocialCanvas/ShareOverlay/ShareMenu/Broadcast");
-        Assert.Contains("Broadcast is currrently not supported", Screen());
+        Do("click Canvas/MainMenuPanel/Share");
+        Assert.Contains("Broadcast is currrently not supported", Notice("SocialCanvas/ShareOverlay/ShareMenu/Broadcast", "Broadcast"));
         Do("click SocialCanvas/ShareOverlay/ShareMenu/Back");
         Assert.DoesNotContain("ShareOverlay", Screen());
     }
