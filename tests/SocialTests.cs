@@ -36,11 +36,11 @@ public class SocialTests : PlayerTest
     {
         Do("wait 2");
         Assert.Contains("NotificationText:  Internet is available!", Notice("SocialCanvas/InternetIcon", "Internet is available!"));
-        Assert.Contains("Craft is currrently not supported", Notice("SocialCanvas/SocialToolbar/CraftButton", "Craft"));
+        Assert.Contains("Craft is currrently not supported", Notice("SocialCanvas/SocialToolbar/CraftButton", "Craft is"));
         Do("wait 3.2");
         Assert.DoesNotContain("NotificationText", Screen());
         Do("click Canvas/MainMenuPanel/Share");
-        Assert.Contains("Broadcast is currrently not supported", Notice("SocialCanvas/ShareOverlay/ShareMenu/Broadcast", "Broadcast"));
+        Assert.Contains("Broadcast is currrently not supported", Notice("SocialCanvas/ShareOverlay/ShareMenu/Broadcast", "Broadcast is"));
         Do("click SocialCanvas/ShareOverlay/ShareMenu/Back");
         Assert.DoesNotContain("ShareOverlay", Screen());
     }
