@@ -20,7 +20,7 @@ public partial class StandInServer
     {
         public string Method, Path;
         public Dictionary<string, string> Form = new Dictionary<string, string>();
-        public string Body;
+        public string Body, Note;
         public override string ToString() { return Method + " /" + Path + (Form.Count > 0 ? " " + string.Join(" ", Form.Select(p => p.Key + "=" + Trim(p.Value))) : ""); }
         static string Trim(string s) { return s.Length > 160 ? s.Substring(0, 160) + "..." : s; }
     }
@@ -91,22 +91,22 @@ public partial class StandInServer
         else if (type.StartsWith("multipart/form-data")) ReadMultipart(type, body, call.Form);
         else call.Body = Encoding.UTF8.GetString(body);
         lock (calls) calls.Add(call);
-        string line = call.ToString();
-        lock (calls)
-        {
-            if (line == lastLine) repeats++;
-            else
-            {
-                if (repeats > 0) Print("  (the call above " + repeats + " times more)");
-                Print(line);
-                lastLine = line;
-                repeats = 0;
-            }
-        }
         var response = context.Response;
         try
         {
             var answer = Route(call, request);
+            string line = call + (call.Note != null ? " [" + call.Note + "]" : "") + " -> " + answer.Status;
+            lock (calls)
+            {
+                if (line == lastLine) repeats++;
+                else
+                {
+                    if (repeats > 0) Print("  (the call above " + repeats + " times more)");
+                    Print(line);
+                    lastLine = line;
+                    repeats = 0;
+                }
+            }
             response.StatusCode = answer.Status;
             foreach (var h in answer.Headers) response.Headers[h.Key] = h.Value;
             response.ContentType = answer.Type;
@@ -114,6 +114,7 @@ public partial class StandInServer
         }
         catch (Exception e)
         {
+            Print(call + " -> 500 " + e.Message);
             response.StatusCode = 500;
             byte[] error = Encoding.UTF8.GetBytes(Json(new JObject { ["error"] = e.Message }));
             response.OutputStream.Write(error, 0, error.Length);

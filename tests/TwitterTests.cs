@@ -1,0 +1,49 @@
+using System.Linq;
+using RM;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class TwitterTests : PlayerTest
+{
+    const string List = "SocialCanvas/ShareOverlay/SelectPanel/";
+
+    void Tweet(string story)
+    {
+        Do("click " + List + "GameLogView/Content/" + story, "click SocialCanvas/ShareDialog/Twitter", "click SocialCanvas/ShareDialog/Yes");
+    }
+
+    [Fact]
+    public void LogInTweetAStoryTwiceAndLogOut()
+    {
+        Do("wait 1.2", "click Canvas/MainMenuPanel/Share", "click SocialCanvas/ShareOverlay/ShareMenu/GameLog",
+            "click " + List + "AddStory", "type SocialCanvas/InputDialog/Input Crossed the bridge", "click SocialCanvas/InputDialog/Yes");
+        Tweet("Crossed the bridge");
+        Assert.Contains("Your Tweet has been shared!", WaitFor("Your Tweet has been shared!"));
+        Assert.Equal("2001", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_TW_TWITTER_ID));
+        Assert.Contains(server.Posts, p => p.StartsWith("twitter Crossed the bridge") && p.EndsWith(ResourceManager.TWITTER_PROFILE));
+        Do("wait 3.2");
+        Tweet("Crossed the bridge");
+        Assert.Contains("This story was already shared in Twitter", WaitFor("GenericDialog/Title"));
+        Assert.Contains(server.Records("request"), r => (string)r["SocialNetwork"] == "Twitter" && r["StoryID"] != null);
+        Do("click SocialCanvas/GenericDialog/Yes");
+        Assert.Contains("You can not share the same twitter message twice", WaitFor("You can not share"));
+        Assert.Contains("SocialCanvas/ShareOverlay/TwitterLogOut/Text", Screen());
+        Do("click SocialCanvas/ShareOverlay/TwitterLogOut");
+        Assert.Equal("", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_TW_ACCESS_TOKEN));
+        Assert.DoesNotContain(server.Calls, c => c.Note == "bad OAuth signature");
+    }
+
+    [Fact]
+    public void AWrongSecretIsRefusedAndTheLogOutButtonStaysHidden()
+    {
+        PlayerPrefs.SetString(ResourceManager.PLAYER_PREFS_TW_ACCESS_TOKEN, "2001-access-unknown");
+        PlayerPrefs.SetString(ResourceManager.PLAYER_PREFS_TW_ACCESS_TOKEN_SECRET, "wrong");
+        var button = Find<Button>("SocialCanvas/PartyPanel/TwitterLogOut");
+        button.gameObject.SetActive(true);
+        UTwitter.TwitterManager.Instance().VerifyCredencials(button);
+        Do("wait 1");
+        Assert.False(button.gameObject.activeSelf);
+        Assert.Contains(server.Calls, c => c.Path.EndsWith("verify_credentials.json") && c.Note == "bad OAuth signature");
+    }
+}
