@@ -197,6 +197,12 @@ public partial class StandInServer
 
     JObject UserBy(string field, string id) { lock (users) return users.FirstOrDefault(u => u[field] != null && Same(u[field].ToString(), id)); }
 
+    static string Key(string user, string friend)
+    {
+        Func<string, string> number = id => decimal.TryParse(id, out var d) ? d.ToString("0.#########") : id;
+        return number(user) + "/" + number(friend);
+    }
+
     /// <summary>Ids compare as numbers where they are numbers (the game sends 1001.0 for 1001).</summary>
     static bool Same(string a, string b)
     {
@@ -272,7 +278,7 @@ public partial class StandInServer
             {
                 var relation = (JObject)JObject.Parse(Get(call, "party_relationship"))["party_relationship"];
                 Save("party_relationship", relation);
-                lock (relationships) relationships[relation["UserID"] + "/" + relation["FriendID"]] = relation;
+                lock (relationships) relationships[Key((string)relation["UserID"], (string)relation["FriendID"])] = relation;
                 return Ok(new JObject { ["id"] = relation["id"], ["FriendID"] = relation["FriendID"], ["UserID"] = relation["UserID"] });
             }
             case "party/relationship/status/change": return Relationship(call, "FriendStatus", "status", true);
@@ -302,7 +308,7 @@ public partial class StandInServer
 
     Answer Relationship(Call call, string field, string name, bool change)
     {
-        string key = Get(call, "userID") + "/" + Get(call, "friendID");
+        string key = Key(Get(call, "userID"), Get(call, "friendID"));
         lock (relationships)
         {
             if (!relationships.TryGetValue(key, out var relation)) return Ok(new JObject { ["error"] = "No such relationship" });
