@@ -32,10 +32,15 @@ namespace UnityEngine
 
         public static void Quit() { Engine.Quit(); }
 
-        /// <summary>A renderer is not rebuilt: writes a blank PNG of the screen's size.</summary>
+        /// <summary>A renderer is not rebuilt: at the end of the frame, as Unity, writes a blank PNG of the screen's size.</summary>
         public static void CaptureScreenshot(string path, int superSize = 1)
         {
-            using (var bitmap = new System.Drawing.Bitmap(Screen.width, Screen.height))
+            Engine.endOfFrame.Add(() => WriteBlankPng(path, superSize));
+        }
+
+        private static void WriteBlankPng(string path, int superSize)
+        {
+            using (var bitmap = new System.Drawing.Bitmap(Screen.width * superSize, Screen.height * superSize))
             using (var g = System.Drawing.Graphics.FromImage(bitmap))
             {
                 g.Clear(System.Drawing.Color.Black);

@@ -20,6 +20,7 @@ namespace UnityEngine
         public const float FrameTime = 1f / 30f;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
+        internal static readonly List<Action> endOfFrame = new List<Action>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly HashSet<KeyCode> keysThisFrame = new HashSet<KeyCode>(), keysPending = new HashSet<KeyCode>();
@@ -97,6 +98,8 @@ namespace UnityEngine
             GUI.record = null;
             LastGui = gui;
 
+            foreach (var action in endOfFrame.ToList()) Guard(action);
+            endOfFrame.Clear();
             foreach (var o in pendingDestroy.ToList()) DestroyNow(o);
             pendingDestroy.Clear();
             if (pendingScene != null)

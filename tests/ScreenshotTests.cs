@@ -1,0 +1,31 @@
+using System.IO;
+using System.Linq;
+using RM;
+using UnityEngine;
+using Xunit;
+
+public class ScreenshotTests : PlayerTest
+{
+    [Fact]
+    public void ScreenshotIsCapturedListedAndSharedToFacebookAndTwitter()
+    {
+        Do("wait 1.2", "click SocialCanvas/SocialToolbar/ScreenshotButton");
+        Assert.Contains("Screenshot Captured!", WaitFor("Screenshot Captured!", 4));
+        string file = Directory.GetFiles(Application.dataPath + ResourceManager.SCREEN_FOLDER, "*.png").Single();
+        Do("click Canvas/MainMenuPanel/Share", "click SocialCanvas/ShareOverlay/ShareMenu/Screenshots");
+        Assert.Contains("ScreenshotView/Content/ShareItem(Clone)/Description: " + Path.GetFileName(file), Screen());
+        Assert.Equal(UnityEngine.Screen.width, Find<UnityEngine.UI.Image>("SocialCanvas/ShareOverlay/SelectPanel/ScreenshotView/Content/ShareItem(Clone)/Icon").sprite.texture.width);
+        Do("click SocialCanvas/ShareOverlay/SelectPanel/ScreenshotView/Content/ShareItem(Clone)",
+            "click SocialCanvas/ShareDialog/Facebook", "click SocialCanvas/ShareDialog/Twitter", "click SocialCanvas/ShareDialog/Yes");
+        WaitFor("Your Tweet has been shared!", 10);
+        Assert.Contains(server.Calls, c => c.Path == "graph.facebook.com/me/photos" && c.Form["source"].StartsWith("<"));
+        Assert.Contains(server.Calls, c => c.Path == "api.twitter.com/1.1/statuses/update.json" && c.Form.ContainsKey("media_ids"));
+    }
+
+    [Fact]
+    public void RecordingIsNotSupportedHere()
+    {
+        Do("click SocialCanvas/SocialToolbar/RecordButton");
+        Assert.Contains("Record is currrently not supported in MAC OSX/Linux", Screen());
+    }
+}
