@@ -279,8 +279,11 @@ namespace UTwitter
             if (uploaded)
             {
                 string link = ResourceManager.YOUTUBE_VIDEO_URL + GoogleManager.Instance().VideoID;
-                CreateTempStoryAndRequest(message, "Twitter");
-                StartCoroutine(Tweet(AccessTokenResponse, OnPostTweet, message + " " + link, null));
+                ExecuteActionAfterLogin(() =>
+                {
+                    RequestManager.Instance().CreateTempRequest("Twitter", message);
+                    StartCoroutine(Tweet(AccessTokenResponse, OnPostTweet, message + " " + link, null));
+                });
             }
             else
             {

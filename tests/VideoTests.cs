@@ -1,0 +1,62 @@
+using System.IO;
+using System.Linq;
+using RM;
+using UnityEngine;
+using Xunit;
+
+public class VideoTests : PlayerTest
+{
+    /// <summary>Frames as ScreenshotMovie leaves them, made into an mp4 by VideoWriter.</summary>
+    string Record(int frames)
+    {
+        string shots = Path.Combine(data, ".ScreenshotMovieOutput");
+        Directory.CreateDirectory(shots);
+        for (int i = 0; i < frames; i++)
+            using (var bitmap = new System.Drawing.Bitmap(320, 180))
+            {
+                using (var g = System.Drawing.Graphics.FromImage(bitmap)) g.Clear(System.Drawing.Color.FromArgb(i * 8 % 256, 100, 50));
+                bitmap.Save(Path.Combine(shots, "shot" + i + ".png"), System.Drawing.Imaging.ImageFormat.Png);
+            }
+        Directory.CreateDirectory(Application.dataPath + ResourceManager.VIDEO_FOLDER);
+        string video = Application.dataPath + ResourceManager.VIDEO_FOLDER + "video1.mp4";
+        var writer = new VideoWriter(video, shots);
+        writer.Init();
+        writer.AddFrames();
+        writer.Close();
+        Assert.False(Directory.Exists(shots));
+        return video;
+    }
+
+    [Fact]
+    public void FramesBecomeAnMp4WithItsDetails()
+    {
+        var info = new VideoInfo(Record(50)).GetVideoInfo();
+        Assert.Equal(ResourceManager.VIDEO_WIDTH, info.FrameWidth);
+        Assert.Equal(ResourceManager.VIDEO_HEIGHT, info.FrameHeight);
+        Assert.Equal(ResourceManager.VIDEO_FRAME_RATE, info.Framerate);
+        Assert.InRange(info.Lenght.TotalSeconds, 1.9, 2.1);
+    }
+
+    [Fact]
+    public void VideoIsListedAndSharedToYoutubeAndAsALinkToTwitter()
+    {
+        Record(30);
+        File.WriteAllText(Application.dataPath + ResourceManager.VIDEO_FOLDER + "broken.mp4", "not a video");
+        Do("wait 1.2", "click Canvas/MainMenuPanel/Share", "click SocialCanvas/ShareOverlay/ShareMenu/VideoClips");
+        Assert.Contains("VideoView/Content/ShareItem(Clone)/Description: video1.mp4", Screen());
+        Assert.Contains(Engine.Log, l => l.Contains("Could not read a frame of broken.mp4"));
+        Do("click SocialCanvas/ShareOverlay/SelectPanel/VideoView/Content/video1.mp4");
+        Assert.Equal(ResourceManager.VIDEO_WIDTH, Find<UnityEngine.UI.Image>("SocialCanvas/ShareDialog/Icon").sprite.texture.width);
+        Do("click SocialCanvas/ShareDialog/YouTube", "click SocialCanvas/ShareDialog/Yes");
+        WaitFor("Your youtube video was successful created!", 10);
+        Assert.Contains(server.Records("video"), v => (int)v["FrameWidth"] == ResourceManager.VIDEO_WIDTH);
+        Do("wait 3.2", "click SocialCanvas/ShareOverlay/SelectPanel/VideoView/Content/video1.mp4", "click SocialCanvas/ShareDialog/Twitter", "click SocialCanvas/ShareDialog/Yes");
+        Assert.Contains("GenericDialog/Title: Twitter Upload Videos", WaitFor("GenericDialog/Title"));
+        Do("click SocialCanvas/GenericDialog/DontAsk", "click SocialCanvas/GenericDialog/Yes");
+        Assert.Contains("You already have uploaded this video to youtube", WaitFor("GenericDialog/Title: Tweet youtube link", 10));
+        Do("click SocialCanvas/GenericDialog/Yes");
+        WaitFor("Your Tweet has been shared!", 10);
+        Assert.Contains(server.Posts, p => p.StartsWith("twitter ") && p.Contains("https://www.youtube.com/watch?v=video"));
+        Assert.True(UM.Utils.GetBool(ResourceManager.TWITTER_PERMISSION_YOUTUBE));
+    }
+}
