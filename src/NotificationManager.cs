@@ -5,7 +5,7 @@ using System.IO;
 
 public class NotificationManager : MonoBehaviour
 {
-    private static float timeIntroShow = 3;
+    private float timeIntroShow = 3;
     public LoadingManager loading;
     public bool showNotificationOn = false;
     

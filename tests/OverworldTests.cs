@@ -105,4 +105,23 @@ public class OverworldTests : PlayerTest
         Assert.Equal("TutorialCombat", Application.loadedLevelName);
         Assert.NotNull(FM.FileManager.LoadCombatCharacterInformation("Arthur"));
     }
+
+    [Fact]
+    public void AddingATraitRaisesItsLinkedStat()
+    {
+        var player = GameObject.FindGameObjectWithTag("Player").GetComponent<OWPlayer>();
+        int strength = player.ThisCharacterStats[ResourceManager.Stats.Strength];
+        player.AddPersonalityTrait(ResourceManager.PersonalityTrait.Violent, 5);
+        Assert.Equal(5, player.ThisPersonalityTraits[ResourceManager.PersonalityTrait.Violent]);
+        Assert.Equal(strength + 5, player.ThisCharacterStats[ResourceManager.Stats.Strength]);
+    }
+
+    [Fact]
+    public void MenuSocialOpensTheOverlayAndQuitEnds()
+    {
+        Do("key Escape", "click Canvas/MenuPanel/Social");
+        Assert.Contains("SocialCanvas/ShareOverlay/ShareMenu", Screen());
+        Do("click SocialCanvas/ShareOverlay/ShareMenu/Back", "key Escape", "key Escape", "click Canvas/MenuPanel/Quit");
+        Assert.True(Engine.QuitRequested);
+    }
 }

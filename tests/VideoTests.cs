@@ -49,6 +49,7 @@ public class VideoTests : PlayerTest
         Assert.Equal(ResourceManager.VIDEO_WIDTH, Find<UnityEngine.UI.Image>("SocialCanvas/ShareDialog/Icon").sprite.texture.width);
         Do("click SocialCanvas/ShareDialog/YouTube", "click SocialCanvas/ShareDialog/Yes");
         WaitFor("Your youtube video was successful created!", 10);
+        for (int i = 0; i < 25 && !server.Records("video").Any(); i++) Do("wait 0.2");
         Assert.Contains(server.Records("video"), v => (int)v["FrameWidth"] == ResourceManager.VIDEO_WIDTH);
         Do("wait 3.2", "click SocialCanvas/ShareOverlay/SelectPanel/VideoView/Content/video1.mp4", "click SocialCanvas/ShareDialog/Twitter", "click SocialCanvas/ShareDialog/Yes");
         Assert.Contains("GenericDialog/Title: Twitter Upload Videos", WaitFor("GenericDialog/Title"));
