@@ -17,10 +17,13 @@ public class TwitterTests : PlayerTest
     public void LogInTweetAStoryTwiceAndLogOut()
     {
         Do("wait 1.2", "click Canvas/MainMenuPanel/Share", "click SocialCanvas/ShareOverlay/ShareMenu/GameLog",
-            "click " + List + "AddStory", "type SocialCanvas/InputDialog/Input Crossed the bridge", "click SocialCanvas/InputDialog/Yes");
-        Tweet("Crossed the bridge");
+            "click " + List + "AddStory", "type SocialCanvas/InputDialog/Input Left the village", "click SocialCanvas/InputDialog/Yes");
+        Tweet("Left the village");
         Assert.Contains("Your Tweet has been shared!", WaitFor("Your Tweet has been shared!"));
         Assert.Equal("2001", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_TW_TWITTER_ID));
+        Do("wait 3.2", "click " + List + "AddStory", "type SocialCanvas/InputDialog/Input Crossed the bridge", "click SocialCanvas/InputDialog/Yes");
+        Tweet("Crossed the bridge");
+        Assert.Contains("Your Tweet has been shared!", WaitFor("Your Tweet has been shared!"));
         Assert.Contains(server.Posts, p => p.StartsWith("twitter Crossed the bridge") && p.EndsWith(ResourceManager.TWITTER_PROFILE));
         Do("wait 3.2");
         Tweet("Crossed the bridge");
