@@ -21,7 +21,8 @@ public class PartyTests : PlayerTest
     public void FriendsWhoPlayArePickedOnceAndGivenAPermission()
     {
         OpenAndSync(true, true);
-        string screen = WaitFor("Content/FriendItem(Clone)/Name: ana_lee", 12);
+        for (int i = 0; i < 60 && !new[] { "Name: ana_lee", "Name: Ana Lee", "Name: Bo Chen" }.All(Screen().Contains); i++) Do("wait 0.2");
+        string screen = Screen();
         Assert.Contains(Party + "AllView/Content/FriendItem(Clone)/Name: Ana Lee", screen);
         Assert.Contains(Party + "AllView/Content/FriendItem(Clone)/Name: Bo Chen", screen);
         Assert.DoesNotContain("Cy Moor", screen);
@@ -31,7 +32,7 @@ public class PartyTests : PlayerTest
         Assert.Contains(server.Calls, c => c.Path == "party/relationship/status/change" && c.Form["status"] == "disable");
 
         Do("click SocialCanvas/SocialToolbar/PartyButton");
-        WaitFor("Name: Bo Chen", 12);
+        WaitFor("AllView/Content/FriendItem(Clone)/Name: Bo Chen", 12);
         Do("wait 1", "click " + Party + "AllView/Content/Bo Chen/Permission", "wait 1");
         Assert.True(Find<Toggle>("SocialCanvas/FriendPermissions/Normal").isOn);
         Do("click SocialCanvas/FriendPermissions/FreePass", "click SocialCanvas/FriendPermissions/Accept", "wait 1");

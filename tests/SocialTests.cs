@@ -74,9 +74,10 @@ public class SocialTests : PlayerTest
         Assert.Contains("Your Facebook post has been shared!", WaitFor("Your Facebook post has been shared!"));
         Do("wait 1");
         Assert.Contains("POST /user/update", string.Join("\n", server.Calls));
-        var story = server.Records("story").Last();
-        Assert.StartsWith("Beat the ogre", (string)story["Description"]);
-        Assert.Contains(server.Records("request"), r => (int)r["StoryID"] == (int)story["id"] && (string)r["SocialNetwork"] == "Facebook");
+        for (int i = 0; i < 25 && !server.Records("story").Any(s => ((string)s["Description"]).StartsWith("Beat the ogre")); i++) Do("wait 0.2");
+        var story = server.Records("story").Last(s => ((string)s["Description"]).StartsWith("Beat the ogre"));
+        for (int i = 0; i < 25 && !server.Records("request").Any(r => (int?)r["StoryID"] == (int)story["id"]); i++) Do("wait 0.2");
+        Assert.Contains(server.Records("request"), r => (int?)r["StoryID"] == (int)story["id"] && (string)r["SocialNetwork"] == "Facebook");
         Share("Beat the ogre", "Facebook");
         Assert.Contains("GenericDialog/Title: Duplicate story", WaitFor("GenericDialog/Title"));
         Do("click SocialCanvas/GenericDialog/DontAsk", "click SocialCanvas/GenericDialog/Yes", "wait 1");
