@@ -277,8 +277,12 @@ public partial class StandInServer
             case "party/relationship/create":
             {
                 var relation = (JObject)JObject.Parse(Get(call, "party_relationship"))["party_relationship"];
-                Save("party_relationship", relation);
-                lock (relationships) relationships[Key((string)relation["UserID"], (string)relation["FriendID"])] = relation;
+                string key = Key((string)relation["UserID"], (string)relation["FriendID"]);
+                lock (relationships)
+                {
+                    if (relationships.ContainsKey(key)) relation = relationships[key];
+                    else relationships[key] = Save("party_relationship", relation);
+                }
                 return Ok(new JObject { ["id"] = relation["id"], ["FriendID"] = relation["FriendID"], ["UserID"] = relation["UserID"] });
             }
             case "party/relationship/status/change": return Relationship(call, "FriendStatus", "status", true);
