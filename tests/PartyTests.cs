@@ -53,4 +53,21 @@ public class PartyTests : PlayerTest
         Assert.Contains("NotificationText", Screen());
         Assert.DoesNotContain("TwitterView", Screen());
     }
+
+    [Theory]
+    [InlineData(true, true, true, true)]
+    [InlineData(true, false, true, false)]
+    [InlineData(false, true, false, true)]
+    [InlineData(false, false, true, true)]
+    public void SyncSettingsAreSavedAndNoneKeepsThePrevious(bool facebook, bool twitter, bool savedFacebook, bool savedTwitter)
+    {
+        UM.Utils.SetBool(ResourceManager.PLAYER_PREFS_PARTY_FB, true);
+        UM.Utils.SetBool(ResourceManager.PLAYER_PREFS_PARTY_TW, true);
+        var settings = SettingsPartyManager.Instance();
+        settings.sycnFbToogle.isOn = facebook;
+        settings.sycnTwToogle.isOn = twitter;
+        settings.SycnFriends();
+        Assert.Equal(savedFacebook, UM.Utils.GetBool(ResourceManager.PLAYER_PREFS_PARTY_FB));
+        Assert.Equal(savedTwitter, UM.Utils.GetBool(ResourceManager.PLAYER_PREFS_PARTY_TW));
+    }
 }

@@ -104,4 +104,17 @@ public class SocialTests : PlayerTest
         Assert.True(server.Calls.Count(c => c.Path.EndsWith("oauth2/v4/token")) > refreshes);
         Assert.Contains("GoogleLogOut/Text: Log out of Google", Screen());
     }
+
+    [Fact]
+    public void RequestsAreRemovedByStoryAndByFileId()
+    {
+        var requests = RequestManager.Instance();
+        requests.currentRequests.Add(new Request { SocialNetwork = "Facebook", StoryID = 5 });
+        requests.currentRequests.Add(new Request { SocialNetwork = "Twitter", FileID = 7 });
+        requests.DeleteRequestSocialNetwork("Facebook", 6, null);
+        Assert.Equal(2, requests.currentRequests.Count);
+        requests.DeleteRequestSocialNetwork("Facebook", 5, null);
+        requests.DeleteRequestSocialNetwork("Twitter", null, 7);
+        Assert.Empty(requests.currentRequests);
+    }
 }
