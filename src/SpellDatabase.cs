@@ -15,10 +15,7 @@ public class Spell
 
     public void TriggerSpell(GameObject attackingCharacter, GameObject defendingCharacter)
     {
-        Character defender = defendingCharacter.GetComponent<Character>();
-        int damage = StatsManager.GetInstance().CalculateMagicDamage(attackingCharacter.GetComponent<Character>(), defender);
-        defender.Health -= damage;
-        CombatManager.GetInstance().DisplayPopup(damage.ToString(), defendingCharacter);
+        Hit.Deal(attackingCharacter, defendingCharacter, StatsManager.GetInstance().CalculateMagicDamage);
     }
 }
 

@@ -20,6 +20,18 @@ namespace DB.Skill
     }
 }
 
+// A hit on the defender for the damage a rule of StatsManager works out, with its popup
+public static class Hit
+{
+    public static void Deal(GameObject attackingCharacter, GameObject defendingCharacter, System.Func<Character, Character, int> rule)
+    {
+        Character defender = defendingCharacter.GetComponent<Character>();
+        int damage = rule(attackingCharacter.GetComponent<Character>(), defender);
+        defender.Health -= damage;
+        CombatManager.GetInstance().DisplayPopup(damage.ToString(), defendingCharacter);
+    }
+}
+
 // A physical hit, the skill of a violent fighter
 public class Smash : Skill
 {
@@ -31,10 +43,7 @@ public class Smash : Skill
 
     public override void TriggerSkill(GameObject attackingCharacter, GameObject defendingCharacter)
     {
-        Character defender = defendingCharacter.GetComponent<Character>();
-        int damage = StatsManager.GetInstance().CalculateDamage(attackingCharacter.GetComponent<Character>(), defender);
-        defender.Health -= damage;
-        CombatManager.GetInstance().DisplayPopup(damage.ToString(), defendingCharacter);
+        Hit.Deal(attackingCharacter, defendingCharacter, StatsManager.GetInstance().CalculateDamage);
     }
 }
 
@@ -49,10 +58,7 @@ public class MindBlast : Skill
 
     public override void TriggerSkill(GameObject attackingCharacter, GameObject defendingCharacter)
     {
-        Character defender = defendingCharacter.GetComponent<Character>();
-        int damage = StatsManager.GetInstance().CalculateMagicDamage(attackingCharacter.GetComponent<Character>(), defender);
-        defender.Health -= damage;
-        CombatManager.GetInstance().DisplayPopup(damage.ToString(), defendingCharacter);
+        Hit.Deal(attackingCharacter, defendingCharacter, StatsManager.GetInstance().CalculateMagicDamage);
     }
 }
 
