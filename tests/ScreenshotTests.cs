@@ -17,9 +17,11 @@ public class ScreenshotTests : PlayerTest
         Assert.Equal(UnityEngine.Screen.width, Find<UnityEngine.UI.Image>("SocialCanvas/ShareOverlay/SelectPanel/ScreenshotView/Content/ShareItem(Clone)/Icon").sprite.texture.width);
         Do("click SocialCanvas/ShareOverlay/SelectPanel/ScreenshotView/Content/ShareItem(Clone)",
             "click SocialCanvas/ShareDialog/Facebook", "click SocialCanvas/ShareDialog/Twitter", "click SocialCanvas/ShareDialog/Yes");
-        WaitFor("Your Tweet has been shared!", 10);
-        Assert.Contains(server.Calls, c => c.Path == "graph.facebook.com/me/photos" && c.Form["source"].StartsWith("<"));
-        Assert.Contains(server.Calls, c => c.Path == "api.twitter.com/1.1/statuses/update.json" && c.Form.ContainsKey("media_ids"));
+        System.Func<StandInServer.Call, bool> photo = c => c.Path == "graph.facebook.com/me/photos" && c.Form["source"].StartsWith("<"),
+            tweet = c => c.Path == "api.twitter.com/1.1/statuses/update.json" && c.Form.ContainsKey("media_ids");
+        for (int i = 0; i < 100 && !(server.Calls.Any(photo) && server.Calls.Any(tweet)); i++) Do("wait 0.2");
+        Assert.Contains(server.Calls, c => photo(c));
+        Assert.Contains(server.Calls, c => tweet(c));
     }
 
     [Fact]

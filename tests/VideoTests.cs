@@ -38,6 +38,34 @@ public class VideoTests : PlayerTest
     }
 
     [Fact]
+    public void RecordingRefusesTooShortAndTooLongAndTheListReloadsWithTheNewVideo()
+    {
+        var movie = Find<ScreenshotMovie>("SocialCanvas/ShortCuts");
+        string frames = Path.Combine(Application.dataPath, ".ScreenshotMovieOutput");
+        movie.isRecord = movie.enabled = true;
+        Do("wait 0.3");
+        movie.isRecord = false;
+        movie.Stop();
+        Assert.Contains("Video must have at least 1 second", WaitFor("Video must", 1));
+        Do("wait 3.2");
+        movie.isRecord = true;
+        movie.Init();
+        for (int i = 0; i < ResourceManager.VIDEO_MAX_FRAMES; i++) File.WriteAllText(Path.Combine(frames, "shot" + i + ".png"), "");
+        movie.isRecord = false;
+        movie.Stop();
+        Assert.Contains("Video must have at least 1 second", WaitFor("Video must", 1));
+        Assert.False(Directory.Exists(frames));
+        Do("wait 1.2", "click Canvas/MainMenuPanel/Share", "click SocialCanvas/ShareOverlay/ShareMenu/VideoClips");
+        movie.isRecord = true;
+        movie.Init();
+        Do("wait 1.5");
+        movie.isRecord = false;
+        movie.Stop();
+        for (int i = 0; i < 100 && Directory.Exists(frames); i++) Do("wait 0.2");
+        Assert.Contains("VideoView/Content/ShareItem(Clone)/Description: video", WaitFor("ShareItem(Clone)/Description: video", 5));
+    }
+
+    [Fact]
     public void VideoIsListedAndSharedToYoutubeAndAsALinkToTwitter()
     {
         Record(30);
@@ -47,8 +75,11 @@ public class VideoTests : PlayerTest
         Assert.Contains(Engine.Log, l => l.Contains("Could not read a frame of broken.mp4"));
         Do("click SocialCanvas/ShareOverlay/SelectPanel/VideoView/Content/video1.mp4");
         Assert.Equal(ResourceManager.VIDEO_WIDTH, Find<UnityEngine.UI.Image>("SocialCanvas/ShareDialog/Icon").sprite.texture.width);
+        Assert.NotEqual("", Player.Execute("type SocialCanvas/ShareDialog/TitleEdit My clip"));
+        Do("click SocialCanvas/ShareDialog/Edit", "type SocialCanvas/ShareDialog/TitleEdit My clip");
         Do("click SocialCanvas/ShareDialog/YouTube", "click SocialCanvas/ShareDialog/Yes");
         WaitFor("Your youtube video was successful created!", 10);
+        Assert.Contains(server.Calls, c => c.Path == "www.googleapis.com/upload/youtube/v3/videos" && (c.Body ?? "").Contains("\"title\":\"My clip\""));
         for (int i = 0; i < 25 && !server.Records("video").Any(); i++) Do("wait 0.2");
         Assert.Contains(server.Records("video"), v => (int)v["FrameWidth"] == ResourceManager.VIDEO_WIDTH);
         Do("wait 3.2", "click SocialCanvas/ShareOverlay/SelectPanel/VideoView/Content/video1.mp4", "click SocialCanvas/ShareDialog/Twitter", "click SocialCanvas/ShareDialog/Yes");

@@ -55,7 +55,7 @@ namespace RM
         public static int VIDEO_HEIGHT { get { return 360; } }
         public static int VIDEO_FRAME_RATE { get { return 25; } }
         public static int VIDEO_BIT_RATE { get { return 400000; } }
-        public static int VIDEO_MAX_FRAMES { get { return 25 * 60; } }
+        public static int VIDEO_MAX_FRAMES { get { return 25 * 60 * 15; } }
 
         // Texts and layout
         public static string SUBMENU_HISTORY_TITLE { get { return "Game Log"; } }
