@@ -291,11 +291,6 @@ namespace UTwitter
             }
         }
 
-        public override void LogOut()
-        {
-            base.LogOut();
-        }
-
         #region OAuth 1.0a
 
         private WWW Signed(string method, string url, Dictionary<string, string> parameters, string token, string tokenSecret)
@@ -333,7 +328,7 @@ namespace UTwitter
             return "OAuth " + string.Join(", ", oauth.Select(p => Encode(p.Key) + "=\"" + Encode(p.Value) + "\"").ToArray());
         }
 
-        public static string Signature(string method, string url, IEnumerable<KeyValuePair<string, string>> parameters, string consumerSecret, string tokenSecret)
+        private static string Signature(string method, string url, IEnumerable<KeyValuePair<string, string>> parameters, string consumerSecret, string tokenSecret)
         {
             string normalized = string.Join("&", parameters.Select(p => Encode(p.Key) + "=" + Encode(p.Value)).OrderBy(p => p, StringComparer.Ordinal).ToArray());
             string baseString = method + "&" + Encode(url) + "&" + Encode(normalized);
@@ -344,7 +339,7 @@ namespace UTwitter
         }
 
         // Percent-encoding of RFC 3986: all but the unreserved characters
-        public static string Encode(string value)
+        private static string Encode(string value)
         {
             var sb = new StringBuilder();
             foreach (byte b in Encoding.UTF8.GetBytes(value))
