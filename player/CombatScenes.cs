@@ -11,8 +11,8 @@ public static class CombatScenes
     static GameObject Fighter(string name, string tag, Vector3 at)
     {
         var go = Go(name, null, true, tag);
-        go.transform.position = at;
         Go("Body", go).AddComponent<MeshRenderer>();
+        go.transform.position = at;
         return go;
     }
 
@@ -35,7 +35,7 @@ public static class CombatScenes
         ogre.AddComponent<OgreScript>().EnemyResistances[ResourceManager.WeaponAttacks.Slash] = 0.25f;
         Sphere(ogre, 1f);
         enemy.CharacterName = "Ogre";
-        enemy.MaxHealth = enemy.Health = 60;
+        enemy.MaxHealth = enemy.Health = 300;
         enemy.CharacterStats = new Dictionary<ResourceManager.Stats, int> {
             { ResourceManager.Stats.Strength, 40 }, { ResourceManager.Stats.Vitality, 20 }, { ResourceManager.Stats.Agility, 15 },
             { ResourceManager.Stats.Reflex, 5 }, { ResourceManager.Stats.Intellect, 10 }, { ResourceManager.Stats.Knowledge, 5 } };

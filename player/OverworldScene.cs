@@ -88,7 +88,7 @@ public static class OverworldScene
         Label("Text", ui.itemPanel);
         ui.shopPanel = Go("ShopPanel", canvas, false);
         ui.shopContentPanel = Go("Content", ui.shopPanel);
-        Button("Close", ui.shopPanel, "Close", () => ui.SetShopPanelState(false));
+        Button("Close", ui.shopPanel, "Close", () => { Helper.DestroyGameObjectsByTag("ShopItem"); ui.SetShopPanelState(false); });
         var shopItem = Go("ShopItem", null, true, "ShopItem");
         var shopStruct = Add<ShopItemStruct>(shopItem);
         shopItem.AddComponent<Image>();
@@ -150,19 +150,20 @@ public static class OverworldScene
             item.amountText = Label("ItemAmount", slot).gameObject;
         }
         ui.equipmentPanel = Go("Equipment", character.baseInventoryPanel);
-        foreach (var type in new[] { RM.ResourceManager.ItemType.Weapon, RM.ResourceManager.ItemType.SndWeapon })
+        // The character starts with the dagger pair equipped
+        foreach (var held in new Item[] { new Dagger(), new DaggerOffHand() })
         {
+            var type = held.ItemType;
             var slot = Button(type.ToString(), ui.equipmentPanel, type + ":");
             var equipment = slot.gameObject.AddComponent<OWEquipment>();
             equipment.equipmentItemType = type;
             equipment.equippedItem = slot.gameObject.AddComponent<OWItem>();
             equipment.equippedItem.itemNameText = Label("ItemName", slot.gameObject).gameObject;
             equipment.equippedItem.amountText = Label("ItemAmount", slot.gameObject).gameObject;
+            equipment.equippedItem.ItemID = held.ItemID;
+            equipment.equippedItem.ChangeItemName(held.Name);
             slot.onClick.AddListener(() => InventoryManager.GetInstance().OnEquipmentSlotClick(slot.gameObject));
         }
-        var stick = ui.equipmentPanel.transform.GetChild(0).GetComponent<OWItem>();
-        stick.ItemID = 3;
-        stick.itemNameText.GetComponent<Text>().text = "Wooden Stick";
 
         character.baseJournalPanel = Go("JournalPanel", basePanel, false);
         ui.journalContentPanel = Go("Quests", character.baseJournalPanel);

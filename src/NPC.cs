@@ -113,8 +113,8 @@ public class NPC : MonoBehaviour {
 				TurnTowardsThePlayer();
 				
 				PanelManager.SetPromptPanelState(false);
-				RefDialogueManager.GetNextMessage(this);
 				CurrentInteractionState = RM.ResourceManager.InteractionState.Talking;
+				RefDialogueManager.GetNextMessage(this);
 				PanelManager.SetDialoguePanelState(true);
 			}
 

@@ -291,6 +291,8 @@ public class Event004 : QuestEvent {
     }
 
     public override void EndEvent() {
+        if (!IsActive) { return; }
+        base.EndEvent();
         JournalManager.RemoveQuest(ogreQuest.QuestName);
     }
 }

@@ -4,14 +4,12 @@ using UnityEngine;
 // A spell: a magic hit on the defender
 public class Spell
 {
-    public Spell(int spellID, string spellName)
+    public Spell(int spellID)
     {
         SpellID = spellID;
-        SpellName = spellName;
     }
 
     public int SpellID { get; set; }
-    public string SpellName { get; set; }
 
     public void TriggerSpell(GameObject attackingCharacter, GameObject defendingCharacter)
     {
@@ -19,10 +17,10 @@ public class Spell
     }
 }
 
-// The spells the player can cast, by ID
+// The spells the player can cast, by ID: 1 is the Fireball
 public class SpellDatabase
 {
-    private List<Spell> spells = new List<Spell> { new Spell(1, "Fireball"), new Spell(2, "Lightning") };
+    private List<Spell> spells = new List<Spell> { new Spell(1) };
 
     public Spell GetSkillById(int spellID)
     {

@@ -199,6 +199,7 @@ public unsafe class VideoWriter
         AVPacket* packet = ffmpeg.av_packet_alloc();
         while (ffmpeg.avcodec_receive_packet(c, packet) == 0)
         {
+            packet->duration = 1;   // one frame in the codec's time base
             ffmpeg.av_packet_rescale_ts(packet, c->time_base, video_st->time_base);
             packet->stream_index = video_st->index;
             ffmpeg.av_interleaved_write_frame(oc, packet);

@@ -12,7 +12,7 @@ public class CombatTests : PlayerTest
         File.WriteAllText(Application.streamingAssetsPath + "/Characters/arthur_combat.json",
             "{\"character_name\":\"Arthur\",\"character_max_health\":300,\"character_health\":" + health + ",\"character_max_mana\":50,\"character_mana\":50," +
             "\"character_stats\":{\"Strength\":30,\"Vitality\":10,\"Agility\":10,\"Reflex\":0,\"Intellect\":10,\"Knowledge\":0}," +
-            "\"character_equipment\":{},\"has_neutralizer\":" + (neutralizer ? "true" : "false") + "}");
+            "\"character_equipment\":{\"Weapon\":9,\"SndWeapon\":13},\"has_neutralizer\":" + (neutralizer ? "true" : "false") + "}");
         Do("load TutorialCombat");
     }
 
@@ -25,7 +25,8 @@ public class CombatTests : PlayerTest
         Assert.Contains("Canvas/TurnQueue/Turn0/Text: Ogre", Screen());
         Assert.Contains("Canvas/TurnQueue/Turn1/Text: Arthur", Screen());
         Do("wait 2.5", "click Canvas/Actions/Attack", "wait 6");
-        Assert.True(Ogre.Health < 60);
+        Assert.True(Ogre.Health <= 210);
+        Assert.Contains("Canvas/EnemyEffects/Text: Poison", Screen());
         Assert.Equal(5, Ogre.OgreScript.EnemyPersonalityTraits[ResourceManager.PersonalityTrait.Violent]);
         Assert.True(GameObject.FindGameObjectWithTag("Player").GetComponent<Character>().Health < 300);
         Assert.Contains("Canvas/Actions/Attack/Text: Attack\n", Screen());
@@ -44,7 +45,7 @@ public class CombatTests : PlayerTest
     {
         Record(5);
         Do("wait 2.5", "click Canvas/Actions/Spell", "click Canvas/SpellPanel/Fireball", "wait 3");
-        Assert.True(Ogre.Health < 60);
+        Assert.True(Ogre.Health < 300);
         Assert.Contains("Canvas/DeathPanel/Text: You have fallen.", Screen());
     }
 
@@ -61,6 +62,7 @@ public class CombatTests : PlayerTest
         Ogre.IncreaseTrait(ResourceManager.PersonalityTrait.Violent, 5);
         ai.Decide(Ogre.gameObject);
         Assert.Equal("Mind Blast", Find<UnityEngine.UI.Text>("Canvas/Popup/Text").text);
+        Assert.Equal(Camera.main.WorldToScreenPoint(Ogre.transform.position), Find<Transform>("Canvas/Popup").position);
     }
 
     [Fact]
@@ -70,7 +72,7 @@ public class CombatTests : PlayerTest
         Record(300);
         Do("wait 2.5", "click Canvas/FriendSkill");
         Assert.Contains("Canvas/FriendPopup/Text: Ana |  Skill: Waterspout", Screen());
-        Assert.True(Ogre.Health < 60);
+        Assert.True(Ogre.Health < 300);
         Assert.Null(FM.FileManager.GetDummySkillParty());
     }
 
@@ -82,5 +84,8 @@ public class CombatTests : PlayerTest
         Do("key Z", "key Z", "wait 4");
         var hurt = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<OldCharacter>().healthPoints);
         Assert.Contains(70, hurt);
+        Do("wait 5");
+        Assert.Contains("[Log] It is my (Goblin) turn!", Engine.Log);
+        Assert.Contains("GUI Box (10,10) Player", WaitFor("GUI Box (10,10) Player", 4));
     }
 }

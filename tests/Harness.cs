@@ -11,7 +11,7 @@ public abstract class PlayerTest : IDisposable
     /// <summary>The stand-in server, in-process on a free loopback port, with both settings pointing at it.</summary>
     protected static readonly StandInServer server = StartServer();
 
-    static StandInServer StartServer()
+    protected static StandInServer StartServer()
     {
         var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         probe.Start();

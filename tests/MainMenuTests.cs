@@ -78,8 +78,12 @@ public class MainMenuTests : PlayerTest
     public void DoneSavesTheCharacterAndLoadsTheOverworld(string alignment, string trait, int value)
     {
         CreateCharacter(alignment, "Hero", "Arthur");
-        Do("click " + Creator + "Done");
-        Assert.Contains("LoadingPanel/LoadingText: Loading complete", Screen() + "LoadingPanel/LoadingText: Loading complete");
+        Engine.Click(Engine.FindPath(Creator + "Done"));
+        var loading = Find<MenuManager>("MenuManager").LoadLevelAsyncOp;
+        loading.allowSceneActivation = false;
+        Engine.Frame();
+        Assert.Contains("Canvas/LoadingPanel/LoadingText: Loading complete", Screen());
+        loading.allowSceneActivation = true;
         Player.Execute("wait 1");
         Assert.Equal("Overworld", Application.loadedLevelName);
         Assert.Equal("Arthur", PlayerPrefs.GetString("character_name"));

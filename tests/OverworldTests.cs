@@ -39,7 +39,7 @@ public class OverworldTests : PlayerTest
         Do("key J");
         Assert.Contains("JournalPanel/Quests/Letter to Capsuley", Screen());
         Do("click Canvas/CharacterPanel/JournalPanel/Quests/Letter to Capsuley");
-        Assert.DoesNotContain("Show quest details", Screen());
+        Assert.Contains("Canvas/CharacterPanel/JournalPanel/Description: Capsulove has asked me to deliver this letter to Capsuley.", Screen());
     }
 
     [Fact]
@@ -49,6 +49,8 @@ public class OverworldTests : PlayerTest
         Assert.DoesNotContain("DialoguePanel", Screen());
         Do("walk Capsulove", "key E", "walk TreasureChest", "walk Capsulove", "key E");
         Assert.Contains("Hello, traveller!", Screen());
+        Do("walk Capsuley");
+        Assert.Contains("Canvas/PromptPanel: Press E to interact", Screen());
     }
 
     [Fact]
@@ -65,6 +67,20 @@ public class OverworldTests : PlayerTest
         Assert.Equal("Antidote", Slot(0).ItemName);
         Assert.Equal(90, GameObject.FindGameObjectWithTag("Player").GetComponent<OWPlayer>().Gold);
         Assert.Null(GameObject.Find("Antidote"));
+        Do("click Canvas/ShopPanel/Close", "walk TreasureChest", "walk Capsuley", "key E", "key E", "wait 0.2");
+        Assert.Single(Screen().Split('\n'), line => line.StartsWith("Canvas/ShopPanel/Content/Potion/ItemName"));
+    }
+
+    [Fact]
+    public void TheOgreQuestEndsOnceWhicheverRouteEndsIt()
+    {
+        int logged = Engine.Log.Count;
+        Do("walk Leonidas", "key E", "key E", "click Canvas/ChoicesPanel/Rational", "walk TreasureChest", "key E", "wait 2");
+        foreach (string item in new[] { "Scroll of Speech", "Antidote" })
+            Do("walk Capsuley", "key E", "key E", "wait 0.2", "click Canvas/ShopPanel/Content/" + item, "click Canvas/ShopPanel/Close", "walk Ogre", "key E", "wait 0.5");
+        Assert.Null(GameObject.Find("TreeCollision"));
+        Assert.Equal(0, Find<Transform>("Canvas/CharacterPanel/JournalPanel/Quests").childCount);
+        Assert.DoesNotContain(Engine.Log.Skip(logged), line => line.StartsWith("[Error]"));
     }
 
     [Fact]
@@ -81,7 +97,7 @@ public class OverworldTests : PlayerTest
         inventory.AddToInventory(new Antidote());
         Assert.Equal("Antidote", Slot(0).ItemName);
         Do("key I", "click Canvas/CharacterPanel/InventoryPanel/Equipment/Weapon");
-        Assert.Equal("Wooden Stick", Slot(2).ItemName);
+        Assert.Equal("Dagger", Slot(2).ItemName);
     }
 
     [Fact]
@@ -101,9 +117,13 @@ public class OverworldTests : PlayerTest
         Do("walk Leonidas", "key E", "key E", "click Canvas/ChoicesPanel/Rational");
         var player = GameObject.FindGameObjectWithTag("Player").GetComponent<OWPlayer>();
         Assert.Equal(10, player.ThisPersonalityTraits[ResourceManager.PersonalityTrait.Rational]);
-        Do("walk Ogre", "key E", "click Canvas/ChoicesPanel/Yes", "wait 0.5");
+        Do("walk Ogre", "key E", "key E");
+        Assert.Equal(2, Screen().Split('\n').Count(line => line.StartsWith("Canvas/ChoicesPanel/")));
+        Do("click Canvas/ChoicesPanel/Yes", "wait 0.5");
         Assert.Equal("TutorialCombat", Application.loadedLevelName);
-        Assert.NotNull(FM.FileManager.LoadCombatCharacterInformation("Arthur"));
+        var equipment = FM.FileManager.LoadCombatCharacterInformation("Arthur").CharacterEquipment;
+        Assert.Equal(9, equipment[ResourceManager.ItemType.Weapon]);
+        Assert.Equal(13, equipment[ResourceManager.ItemType.SndWeapon]);
     }
 
     [Fact]

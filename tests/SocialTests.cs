@@ -63,7 +63,8 @@ public class SocialTests : PlayerTest
     {
         OpenGameLog();
         AddStory("First steps");
-        Share("First steps", "Facebook");
+        Do("click " + List + "GameLogView/Content/First steps", "click " + Dialog + "Facebook");
+        Assert.Contains("SocialCanvas/LoadingPanel: Loading...", Notice(Dialog + "Yes", "Loading..."));
         WaitFor("Your Facebook post has been shared!");
         Assert.Equal("1001", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_FB_FACEBOOK_ID));
         Assert.Equal("Arthur", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_FB_FIRST_NAME));

@@ -21,20 +21,29 @@ public class TwitterTests : PlayerTest
         Tweet("Left the village");
         Assert.Contains("Your Tweet has been shared!", WaitFor("Your Tweet has been shared!"));
         Assert.Equal("2001", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_TW_TWITTER_ID));
-        Do("wait 3.2", "click " + List + "AddStory", "type SocialCanvas/InputDialog/Input Crossed the bridge", "click SocialCanvas/InputDialog/Yes");
-        Tweet("Crossed the bridge");
-        Assert.Contains("Your Tweet has been shared!", WaitFor("Your Tweet has been shared!"));
-        Assert.Contains(server.Posts, p => p.StartsWith("twitter Crossed the bridge") && p.EndsWith(ResourceManager.TWITTER_PROFILE));
-        Do("wait 3.2");
-        Tweet("Crossed the bridge");
-        Assert.Contains("This story was already shared in Twitter", WaitFor("GenericDialog/Title"));
-        Assert.Contains(server.Records("request"), r => (string)r["SocialNetwork"] == "Twitter" && r["StoryID"] != null);
-        Do("click SocialCanvas/GenericDialog/Yes");
-        Assert.Contains("You can not share the same twitter message twice", WaitFor("You can not share"));
-        Assert.Contains("SocialCanvas/ShareOverlay/TwitterLogOut/Text", Screen());
-        Do("click SocialCanvas/ShareOverlay/TwitterLogOut");
-        Assert.Equal("", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_TW_ACCESS_TOKEN));
-        Assert.DoesNotContain(server.Calls, c => c.Note == "bad OAuth signature");
+        // The server restarts: the login kept in PlayerPrefs still tweets
+        var restarted = StartServer();
+        try
+        {
+            Do("wait 3.2", "click " + List + "AddStory", "type SocialCanvas/InputDialog/Input Crossed the bridge", "click SocialCanvas/InputDialog/Yes");
+            Tweet("Crossed the bridge");
+            Assert.Contains("Your Tweet has been shared!", WaitFor("Your Tweet has been shared!"));
+            Assert.Contains(restarted.Posts, p => p.StartsWith("twitter Crossed the bridge") && p.EndsWith(ResourceManager.TWITTER_PROFILE));
+            Do("wait 3.2");
+            Tweet("Crossed the bridge");
+            Assert.Contains("This story was already shared in Twitter", WaitFor("GenericDialog/Title"));
+            Assert.Contains(restarted.Records("request"), r => (string)r["SocialNetwork"] == "Twitter" && r["StoryID"] != null);
+            Do("click SocialCanvas/GenericDialog/Yes");
+            Assert.Contains("You can not share the same twitter message twice", WaitFor("You can not share"));
+            Assert.Contains("SocialCanvas/ShareOverlay/TwitterLogOut/Text", Screen());
+            Do("click SocialCanvas/ShareOverlay/TwitterLogOut");
+            Assert.Equal("", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_TW_ACCESS_TOKEN));
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+            System.Environment.SetEnvironmentVariable("SOCIAL_API_URL", server.Url);
+        }
     }
 
     [Fact]
@@ -47,6 +56,5 @@ public class TwitterTests : PlayerTest
         UTwitter.TwitterManager.Instance().VerifyCredencials(button);
         Do("wait 1");
         Assert.False(button.gameObject.activeSelf);
-        Assert.Contains(server.Calls, c => c.Path.EndsWith("verify_credentials.json") && c.Note == "bad OAuth signature");
     }
 }

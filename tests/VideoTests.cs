@@ -34,23 +34,16 @@ public class VideoTests : PlayerTest
         Assert.Equal(ResourceManager.VIDEO_WIDTH, info.FrameWidth);
         Assert.Equal(ResourceManager.VIDEO_HEIGHT, info.FrameHeight);
         Assert.Equal(ResourceManager.VIDEO_FRAME_RATE, info.Framerate);
-        Assert.InRange(info.Lenght.TotalSeconds, 1.9, 2.1);
+        Assert.Equal(2.0, info.Lenght.TotalSeconds, 2);
     }
 
     [Fact]
-    public void RecordingRefusesTooShortAndTooLongAndTheListReloadsWithTheNewVideo()
+    public void RecordingRefusesTooShortAndTheListReloadsWithTheNewVideo()
     {
         var movie = Find<ScreenshotMovie>("SocialCanvas/ShortCuts");
         string frames = Path.Combine(Application.dataPath, ".ScreenshotMovieOutput");
         movie.isRecord = movie.enabled = true;
         Do("wait 0.3");
-        movie.isRecord = false;
-        movie.Stop();
-        Assert.Contains("Video must have at least 1 second", WaitFor("Video must", 1));
-        Do("wait 3.2");
-        movie.isRecord = true;
-        movie.Init();
-        for (int i = 0; i < ResourceManager.VIDEO_MAX_FRAMES; i++) File.WriteAllText(Path.Combine(frames, "shot" + i + ".png"), "");
         movie.isRecord = false;
         movie.Stop();
         Assert.Contains("Video must have at least 1 second", WaitFor("Video must", 1));

@@ -64,8 +64,8 @@ namespace RM
         public static string ADD_STORY_PLACE_HOLDER_TEXT { get { return "Write your story..."; } }
         public static string OPTIONAL_STORY_PLACE_HOLDER_TEXT { get { return "Add a message (optional)"; } }
         public static string OPTIONAL_VIDEO_PLACE_HOLDER_TEXT { get { return "Add a video description (optional)"; } }
-        public static string TWITTER_PROFILE { get { return " #AdventurePaladinOrder"; } }
-        public static string GOOGLE_GAME_INFO { get { return "Played in Adventure! The Paladin Order"; } }
+        public static string TWITTER_PROFILE { get { return " #RPGGame"; } }
+        public static string GOOGLE_GAME_INFO { get { return "Played in the game"; } }
         public static int BOX_WIDTH { get { return 100; } }
         public static int ORDERS_BAR_HEIGHT { get { return 100; } }
         public static int CHECK_INTERVAL { get { return 1000; } }

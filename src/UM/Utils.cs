@@ -111,14 +111,9 @@ namespace UM
             }
         }
 
-        // Adds the folder to the library search path and checks that the FFmpeg libraries load
+        // Checks that the FFmpeg libraries load (the system's loader finds them)
         public static bool RegisterLibrariesSearchPath(string path)
         {
-            if (Directory.Exists(path))
-            {
-                string variable = Environment.OSVersion.Platform == PlatformID.Unix ? "LD_LIBRARY_PATH" : "PATH";
-                Environment.SetEnvironmentVariable(variable, path + Path.PathSeparator + Environment.GetEnvironmentVariable(variable));
-            }
             try
             {
                 return FFmpeg.AutoGen.ffmpeg.avcodec_version() > 0;

@@ -55,7 +55,6 @@ namespace FFmpeg.AutoGen
         [FieldOffset(120)] public int height;
         [FieldOffset(132)] public int gop_size;
         [FieldOffset(136)] public int pix_fmt;
-        [FieldOffset(160)] public int max_b_frames;
         [FieldOffset(712)] public AVRational framerate;
     }
 
@@ -73,8 +72,8 @@ namespace FFmpeg.AutoGen
     [StructLayout(LayoutKind.Explicit)]
     public struct AVPacket
     {
-        [FieldOffset(8)] public long pts;
         [FieldOffset(36)] public int stream_index;
+        [FieldOffset(64)] public long duration;
     }
 
     public struct AVCodec { }

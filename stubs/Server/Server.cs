@@ -21,6 +21,7 @@ public partial class StandInServer
         public string Method, Path;
         public Dictionary<string, string> Form = new Dictionary<string, string>();
         public string Body, Note;
+        public int Size;
         public override string ToString() { return Method + " /" + Path + (Form.Count > 0 ? " " + string.Join(" ", Form.Select(p => p.Key + "=" + Trim(p.Value))) : ""); }
         static string Trim(string s) { return s.Length > 160 ? s.Substring(0, 160) + "..." : s; }
     }
@@ -36,7 +37,8 @@ public partial class StandInServer
     private readonly Dictionary<string, List<JObject>> records = new Dictionary<string, List<JObject>>();
     private readonly Dictionary<string, string> codes = new Dictionary<string, string>(), tokens = new Dictionary<string, string>();
     private readonly Dictionary<string, JObject> relationships = new Dictionary<string, JObject>();
-    private readonly Dictionary<string, string> uploads = new Dictionary<string, string>();
+    private readonly Dictionary<string, JObject> uploads = new Dictionary<string, JObject>();
+    private readonly Dictionary<string, DateTime> issued = new Dictionary<string, DateTime>();
     private readonly List<string> posts = new List<string>();
     private string lastLine;
     private int repeats, nextId = 1;
@@ -58,8 +60,6 @@ public partial class StandInServer
         new Thread(Serve) { IsBackground = true }.Start();
     }
 
-    public void Stop() { listener.Stop(); }
-
     /// <summary>What was posted under the name (story, file, image, video, request, party_member...).</summary>
     public List<JObject> Records(string name) { lock (records) return records.ContainsKey(name) ? records[name].ToList() : new List<JObject>(); }
     public List<string> Posts { get { lock (posts) return posts.ToList(); } }
@@ -80,6 +80,7 @@ public partial class StandInServer
         var call = new Call { Method = request.HttpMethod, Path = request.Url.AbsolutePath.TrimStart('/') };
         byte[] body;
         using (var ms = new MemoryStream()) { request.InputStream.CopyTo(ms); body = ms.ToArray(); }
+        call.Size = body.Length;
         var query = HttpUtility.ParseQueryString(request.Url.Query);
         foreach (string key in query.AllKeys.Where(k => k != null)) call.Form[key] = query[key];
         string type = request.ContentType ?? "";
@@ -337,6 +338,7 @@ public partial class StandInServer
             if (network == "twitter") return Ok(new JObject { ["oauth_verifier"] = code });
             var answer = new JObject { ["access_token"] = NewToken(network + "-") };
             tokens[(string)answer["access_token"]] = network;
+            issued[(string)answer["access_token"]] = DateTime.UtcNow;
             if (network == "google") { answer["refresh_token"] = NewToken("refresh-"); tokens[(string)answer["refresh_token"]] = "google-refresh"; }
             codes.Remove(network + Get(call, "token"));
             return Ok(answer);
@@ -371,7 +373,7 @@ public partial class StandInServer
                 string message = Get(call, "message") ?? "";
                 lock (posts)
                 {
-                    if (message.Length > 0 && posts.Contains("facebook " + message)) return GraphError("(#506) Duplicate status message", "OAuthException", 506);
+                    if (path == "/me/feed" && message.Length > 0 && posts.Contains("facebook " + message)) return GraphError("(#506) Duplicate status message", "OAuthException", 506);
                     posts.Add("facebook " + message);
                 }
                 return Ok(new JObject { ["id"] = me["id"] + "_" + nextId++ });
@@ -380,6 +382,16 @@ public partial class StandInServer
     }
 
     // ---- Google and YouTube ----
+
+    /// <summary>Seconds left of a Google access token's hour; 0 for an unknown or expired one.</summary>
+    int SecondsLeft(string token)
+    {
+        lock (codes)
+        {
+            if (token == null || !tokens.TryGetValue(token, out var network) || network != "google") return 0;
+            return Math.Max(0, 3600 - (int)(DateTime.UtcNow - issued[token]).TotalSeconds);
+        }
+    }
 
     private Answer Google(Call call, HttpListenerRequest request, string path)
     {
@@ -394,15 +406,16 @@ public partial class StandInServer
                         return Ok(new JObject { ["error"] = "invalid_grant" }, 400);
                     string token = NewToken("google-");
                     tokens[token] = "google";
+                    issued[token] = DateTime.UtcNow;
                     return Ok(new JObject { ["access_token"] = token, ["expires_in"] = 3600, ["token_type"] = "Bearer" });
                 }
             case "/oauth2/v3/tokeninfo":
-                lock (codes) if (!tokens.TryGetValue(Get(call, "access_token") ?? "", out var network) || network != "google")
-                    return Ok(new JObject { ["error_description"] = "Invalid Value", ["error"] = "invalid_token" }, 400);
-                return Ok(new JObject { ["aud"] = "game-google-client", ["sub"] = me["sub"], ["expires_in"] = "3599" });
+                int left = SecondsLeft(Get(call, "access_token"));
+                if (left <= 0) return Ok(new JObject { ["error_description"] = "Invalid Value", ["error"] = "invalid_token" }, 400);
+                return Ok(new JObject { ["aud"] = "game-google-client", ["sub"] = me["sub"], ["expires_in"] = left.ToString() });
         }
         string bearer = (request.Headers["Authorization"] ?? "").Replace("Bearer", "").Trim();
-        lock (codes) if (!tokens.TryGetValue(Get(call, "access_token") ?? bearer, out var network) || network != "google")
+        if (SecondsLeft(Get(call, "access_token") ?? bearer) <= 0)
             return Ok(new JObject { ["error"] = new JObject { ["code"] = 401, ["message"] = "Invalid Credentials" } }, 401);
         switch (path)
         {
@@ -416,21 +429,27 @@ public partial class StandInServer
                 if (session == null)
                 {
                     session = NewToken("upload-");
-                    lock (uploads) uploads[session] = null;
+                    lock (uploads) uploads[session] = new JObject { ["length"] = long.Parse(request.Headers["X-Upload-Content-Length"] ?? "0"), ["received"] = 0L };
                     var answer = Ok(new JObject());
                     answer.Headers["Location"] = Url + "www.googleapis.com/upload/youtube/v3/videos?upload_id=" + session;
                     return answer;
                 }
                 lock (uploads)
                 {
-                    if (!uploads.ContainsKey(session)) return Ok(new JObject { ["error"] = "No such upload" }, 404);
-                    if (request.Headers["Content-Range"] == null || uploads[session] == null)
+                    if (!uploads.TryGetValue(session, out var upload)) return Ok(new JObject { ["error"] = "No such upload" }, 404);
+                    if (upload["id"] != null) return Ok(new JObject { ["id"] = upload["id"], ["status"] = new JObject { ["uploadStatus"] = "processed" } });
+                    // the bytes of a PUT add up; a status query ("bytes */N") sends none
+                    long received = (long)upload["received"] + call.Size;
+                    upload["received"] = received;
+                    if (received != (long)upload["length"])
                     {
-                        uploads[session] = NewToken("video");
-                        lock (posts) posts.Add("youtube " + uploads[session]);
-                        return Ok(new JObject { ["id"] = uploads[session], ["status"] = new JObject { ["uploadStatus"] = "uploaded" } });
+                        var unfinished = new Answer { Status = 308 };
+                        if (received > 0) unfinished.Headers["Range"] = "bytes=0-" + (received - 1);
+                        return unfinished;
                     }
-                    return Ok(new JObject { ["id"] = uploads[session], ["status"] = new JObject { ["uploadStatus"] = "processed" } });
+                    upload["id"] = NewToken("video");
+                    lock (posts) posts.Add("youtube " + upload["id"]);
+                    return Ok(new JObject { ["id"] = upload["id"], ["status"] = new JObject { ["uploadStatus"] = "uploaded" } });
                 }
         }
         return Ok(new JObject { ["error"] = "Not found" }, 404);

@@ -13,6 +13,14 @@ public partial class StandInServer
     // token -> secret, and for request tokens their callback and verifier
     private readonly Dictionary<string, string> twitterSecrets = new Dictionary<string, string>();
     private readonly Dictionary<string, string> twitterCallbacks = new Dictionary<string, string>(), twitterVerifiers = new Dictionary<string, string>();
+    private readonly HashSet<string> twitterMedia = new HashSet<string>();
+
+    /// <summary>Worked out from the server's own secret, so the access tokens it issued stay valid after a restart.</summary>
+    string Derive(string text)
+    {
+        using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes((string)accounts["server_secret"])))
+            return BitConverter.ToString(hmac.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "").Substring(0, 16).ToLowerInvariant();
+    }
 
     static string Encode(string value)
     {
@@ -44,7 +52,9 @@ public partial class StandInServer
             .ToDictionary(p => Uri.UnescapeDataString(p[0]), p => Uri.UnescapeDataString(p[1].Trim('"')));
         if (!oauth.TryGetValue("oauth_signature", out var signature) || Value(oauth, "oauth_consumer_key") != (string)accounts["twitter_consumer"]["key"]) return null;
         string tokenSecret = "";
-        if (oauth.TryGetValue("oauth_token", out var token)) lock (twitterSecrets) if (!twitterSecrets.TryGetValue(token, out tokenSecret)) return null;
+        if (oauth.TryGetValue("oauth_token", out var token))
+            if (token.Contains("-access-")) tokenSecret = Derive("secret " + token);
+            else lock (twitterSecrets) if (!twitterSecrets.TryGetValue(token, out tokenSecret)) return null;
         var parameters = oauth.Where(p => p.Key != "oauth_signature").Concat(call.Form.Where(p => !(request.ContentType ?? "").StartsWith("multipart")
             || request.QueryString[p.Key] != null));
         string normalized = string.Join("&", parameters.Select(p => Encode(p.Key) + "=" + Encode(p.Value)).OrderBy(p => p, StringComparer.Ordinal));
@@ -88,8 +98,7 @@ public partial class StandInServer
                         return TwitterError(401, 89, "Invalid or expired token.");
                     twitterVerifiers.Remove(request_token);
                     twitterCallbacks.Remove(request_token);
-                    string token = me["id"] + "-" + NewToken("access-"), secret = NewToken("secret-");
-                    twitterSecrets[token] = secret;
+                    string token = me["id"] + "-access-" + Derive("token " + me["id"]), secret = Derive("secret " + token);
                     return Form("oauth_token=" + token + "&oauth_token_secret=" + secret + "&user_id=" + me["id"] + "&screen_name=" + me["screen_name"]);
                 }
             }
@@ -105,9 +114,14 @@ public partial class StandInServer
                 return user == null ? TwitterError(404, 50, "User not found.") : Ok(TwitterUser((JObject)user));
             }
             case "/1.1/media/upload.json":
-                return Ok(new JObject { ["media_id_string"] = NewToken("media-") });
+                if (Get(call, "media") == null) return TwitterError(400, 38, "media parameter is missing.");
+                string media = NewToken("media-");
+                lock (twitterMedia) twitterMedia.Add(media);
+                return Ok(new JObject { ["media_id_string"] = media });
             case "/1.1/statuses/update.json":
                 string status = Get(call, "status") ?? "";
+                lock (twitterMedia) if ((Get(call, "media_ids") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Any(id => !twitterMedia.Contains(id)))
+                    return TwitterError(400, 324, "The validation of media ids failed.");
                 lock (posts)
                 {
                     if (posts.Contains("twitter " + status)) return TwitterError(403, 187, "Status is a duplicate.");

@@ -52,7 +52,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Debug.Log("Browser opens " + url);
-            var done = new ManualResetEvent(false);
             new Thread(() =>
             {
                 try
@@ -63,7 +62,6 @@ namespace UnityEngine
                         Debug.Log("Browser shows " + response.ResponseUri + " (" + (int)response.StatusCode + ")");
                 }
                 catch (Exception e) { Debug.LogWarning("Browser: " + e.Message); }
-                done.Set();
             }) { IsBackground = true }.Start();
         }
     }
@@ -162,17 +160,15 @@ namespace UnityEngine
             }
         }
 
-        public byte[] EncodeToPNG() { return data; }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name };
+            return new Sprite { texture = texture, name = texture == null ? "" : texture.name };
         }
     }
 
@@ -193,7 +189,6 @@ namespace UnityEngine
         public string error { get; private set; }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
         public bool isDone { get { return done; } }
-        public byte[] bytes { get { return body; } }
         public string text { get { return Encoding.UTF8.GetString(body); } }
 
         public Texture2D texture

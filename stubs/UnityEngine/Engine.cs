@@ -36,7 +36,6 @@ namespace UnityEngine
 
         /// <summary>Every line the game logged, with its level.</summary>
         public static readonly List<string> Log = new List<string>();
-        public static int ErrorCount;
         public static bool QuitRequested;
         /// <summary>Where log lines go as they come (the player prints them).</summary>
         public static Action<string> LogHandler = line => { };
@@ -336,9 +335,9 @@ namespace UnityEngine
                     if (a.gameObject == b.gameObject || !(a.isTrigger || b.isTrigger)) continue;
                     if (Vector3.Distance(a.Center, b.Center) <= a.Reach + b.Reach) now.Add(Tuple.Create(a, b));
                 }
-            foreach (var pair in now.Where(p => !overlaps.Contains(p)).ToList()) Touch(pair, "OnTriggerEnter");
             foreach (var pair in overlaps.Where(p => !now.Contains(p)).ToList())
                 if (!pair.Item1.destroyed && !pair.Item2.destroyed) Touch(pair, "OnTriggerExit");
+            foreach (var pair in now.Where(p => !overlaps.Contains(p)).ToList()) Touch(pair, "OnTriggerEnter");
             overlaps.Clear();
             overlaps.UnionWith(now);
         }

@@ -12,8 +12,6 @@ namespace UnityEngine
         public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-        public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -25,8 +23,6 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Vector3 v && this == v; }
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-        public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
@@ -119,7 +115,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; } = Engine.FrameTime;
-        public static float time { get { return Engine.time; } }
     }
 
     public static class Random
@@ -140,8 +135,8 @@ namespace UnityEngine
 
         public static void Log(object message) { Write("Log", message); }
         public static void LogWarning(object message) { Write("Warning", message); }
-        public static void LogError(object message) { Engine.ErrorCount++; Write("Error", message); }
-        public static void LogException(Exception e) { Engine.ErrorCount++; Write("Error", e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
+        public static void LogError(object message) { Write("Error", message); }
+        public static void LogException(Exception e) { Write("Error", e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
     }
 
     public static class Screen
