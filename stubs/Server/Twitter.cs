@@ -10,7 +10,7 @@ using Newtonsoft.Json.Linq;
 
 public partial class StandInServer
 {
-    // token -> secret, and for request tokens their callback and verifier
+    // request token -> secret, callback and verifier (access tokens are derived, see Derive)
     private readonly Dictionary<string, string> twitterSecrets = new Dictionary<string, string>();
     private readonly Dictionary<string, string> twitterCallbacks = new Dictionary<string, string>(), twitterVerifiers = new Dictionary<string, string>();
     private readonly HashSet<string> twitterMedia = new HashSet<string>();
