@@ -178,6 +178,8 @@ public class CombatInput : MonoBehaviour {
         actionTriggered = buttons [selectedItem];
         switch (actionTriggered) {
             case "Attack":
+                // An enemy killed since the last choice shrinks LevelEnemies; the index stays inside it.
+                if (enemyIndex >= ResourceManager.LevelEnemies.Length) enemyIndex = ResourceManager.LevelEnemies.Length - 1;
                 enemyIndicator = true;
                 inputState = "SelectEnemy";
                 break;

@@ -87,5 +87,16 @@ public class CombatTests : PlayerTest
         Do("wait 5");
         Assert.Contains("[Log] It is my (Goblin) turn!", Engine.Log);
         Assert.Contains("GUI Box (10,10) Player", WaitFor("GUI Box (10,10) Player", 4));
+        // Two more attacks kill the Goblin; the next choice falls back to the Skeleton, the one left
+        for (int attack = 0; attack < 2; attack++) {
+            Do("key Z", "key Z", "wait 1");
+            WaitFor("GUI Button (100,620) [focused] Attack", 12);
+        }
+        int logged = Engine.Log.Count;
+        Do("key Z", "key Z", "wait 9");
+        var left = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<OldCharacter>());
+        Assert.Equal("Skeleton 70", string.Join(",", left.Select(e => e.characterName + " " + e.healthPoints)));
+        Assert.Contains("[Log] It is my (Skeleton) turn!", Engine.Log.Skip(logged));
+        Assert.DoesNotContain(Engine.Log.Skip(logged), line => line.StartsWith("[Error]"));
     }
 }
