@@ -159,7 +159,6 @@ namespace UnityEngine
                 return false;
             }
         }
-
     }
 
     public class Sprite : Object
