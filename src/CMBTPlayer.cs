@@ -150,7 +150,7 @@ public class CMBTPlayer : Character {
                 // Destroy takes effect at the end of the frame, so the rest of this case still
                 // runs even when the player has just died.
                 DestroyPlayer ();
-                ThisCombatManager.SetActionsButtonsState (true);
+                ThisCombatManager.SetActionsButtonsState (Health > 0);
                 ApplyStatusEffects ();
                 CharacterState = ResourceManager.CombatState.Default;
                 break;

@@ -43,8 +43,8 @@ public class CombatInput : MonoBehaviour {
         spacing = 0;
         enemyIndicator = false;
         activeCharacter = transform.root.GetComponent<OldCharacter> ();
-        // Starts at the second enemy, so the first indicator draw reads LevelEnemies[1].
-        enemyIndex = 1;
+        // Starts at the first enemy, so the first indicator draw reads LevelEnemies[0].
+        enemyIndex = 0;
     }
 
     void OnGUI () {
@@ -147,20 +147,20 @@ public class CombatInput : MonoBehaviour {
             if (selectedItem == 0) {
                 selectedItem = buttonsArray.Length -1;
                 // 50 is the third button's offset, two rows of 25 pixels.
-                if (actionButtons) selectIconSpacing = 50;
+                selectIconSpacing = 50;
             } else {
                 selectedItem -= 1;
-                if (actionButtons) selectIconSpacing -= 25;
+                selectIconSpacing -= 25;
             }
         }
 
         if (direction == "down") {
             if (selectedItem == buttonsArray.Length - 1) {
                 selectedItem = 0;
-                if (actionButtons) selectIconSpacing = 0;
+                selectIconSpacing = 0;
             } else {
                 selectedItem += 1;
-                if (actionButtons) selectIconSpacing += 25;
+                selectIconSpacing += 25;
             }
         }
         return selectedItem;

@@ -22,6 +22,7 @@ public class CombatManager : MonoBehaviour {
     private GameObject controlGameObject;
 
     private CombatState thisCombatState;
+    private int popupsShown;
 
     private static CombatManager instance;
 
@@ -116,7 +117,7 @@ public class CombatManager : MonoBehaviour {
         enemyNamePanel.GetComponentInChildren<Text>().text = name;
         enemyHealthPanel.GetComponentInChildren<Text>().text = health + "/" + maxHealth;
         enemyHealthPanel.GetComponentInChildren<Slider>().maxValue = maxHealth;
-        enemyHealthPanel.GetComponentInChildren<Slider>().value = maxHealth;
+        enemyHealthPanel.GetComponentInChildren<Slider>().value = health;
     }
 
     public void UpdateEnemyBar(int maxHealth, int health) {
@@ -208,8 +209,10 @@ public class CombatManager : MonoBehaviour {
     }
 
     private IEnumerator DisplayPopupForSeconds(int seconds) {
+        // Only the newest popup's timer hides the panel
+        int shown = ++popupsShown;
         yield return new WaitForSeconds(seconds);
-        popupPanel.SetActive(false);
+        if (shown == popupsShown) popupPanel.SetActive(false);
     }
     #endregion
 }

@@ -80,8 +80,7 @@ public class CombatState : MonoBehaviour {
                         newListOfCharacters.Insert(newListOfCharacters.IndexOf(item), character);
                         break;
                     } else if (myCharacter.CharacterStats[ResourceManager.Stats.Agility] == myCharacterFromGameObject.CharacterStats[ResourceManager.Stats.Agility]) {
-                        System.Random random = new System.Random();
-                        int newRandom = random.Next(2);
+                        int newRandom = UnityEngine.Random.Range(0, 2);
                         if (newRandom == 0) {
                             newListOfCharacters.Insert(newListOfCharacters.IndexOf(item) + 1, character);
                             break;

@@ -67,6 +67,6 @@ public class EventManager : MonoBehaviour {
     }
 
     public void FoundItem(int itemID, int amount, bool giveOrTake) {
-        inventoryManager.TreatItem(itemID, amount, true);
+        inventoryManager.TreatItem(itemID, amount, giveOrTake);
     }
 }

@@ -17,11 +17,9 @@ public class Gold : Item
         Amount = 0;
     }
 
-    /// <summary>
-    /// Sets no ID, so the item keeps the base constructor's 0 instead of 1.
-    /// </summary>
     public Gold(int newAmount)
     {
+        ItemID = 1;
         Name = "Gold";
         ItemType = RM.ResourceManager.ItemType.Gold;
         amount = newAmount;

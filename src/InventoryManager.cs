@@ -32,7 +32,17 @@ public class InventoryManager : MonoBehaviour {
                 DealWithGold(amount, giveOrTake);
                 break;
             default:
-                AddToInventory(itemToUse);
+                for (int i = 0; i < amount; i++)
+                {
+                    if (giveOrTake)
+                    {
+                        AddToInventory(itemToUse);
+                    }
+                    else
+                    {
+                        RemoveFromInventory(itemID);
+                    }
+                }
                 break;
         }
     }
@@ -68,6 +78,11 @@ public class InventoryManager : MonoBehaviour {
                 itemTransform.GetComponent<OWItem>().ThisItemType = item.ItemType;
 
                 playerInventory.IncrementEmptySlot();
+            }
+            if (itemTransform == null)
+            {
+                Debug.LogError("WARNING: No available inventory space.");
+                return;
             }
             itemTransform.GetComponent<OWItem>().IncrementAmountLabel();
         }

@@ -208,7 +208,7 @@ public class MenuManager : MonoBehaviour {
 			loadingProgressBarFill.GetComponent<Image>().color = HexConverter.RGBtoColor(50, 205, 0);
 		} else if(LoadLevelAsyncOp.progress > loadingProgressBar.GetComponent<Slider>().maxValue * 0.25 
 			&& LoadLevelAsyncOp.progress < loadingProgressBar.GetComponent<Slider>().maxValue * 0.75) {
-			loadingProgressBarBackground.GetComponent<Image>().color = HexConverter.RGBtoColor(268, 165, 32);
+			loadingProgressBarBackground.GetComponent<Image>().color = HexConverter.RGBtoColor(218, 165, 32);
 			loadingProgressBarFill.GetComponent<Image>().color = HexConverter.RGBtoColor(255, 215, 0);
 		} else if(LoadLevelAsyncOp.progress >= loadingProgressBar.GetComponent<Slider>().maxValue * 0.75) {
 			loadingProgressBarBackground.GetComponent<Image>().color = HexConverter.RGBtoColor(0, 100, 0);

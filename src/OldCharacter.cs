@@ -110,7 +110,7 @@ public class OldCharacter : MonoBehaviour {
 		thisAnimation = transform.GetComponent<Animation> ();
 		// The start point recorded here is where ReturnToBaseLocation walks back to.
 		baseLocation = new Vector3 (transform.position.x, transform.position.y, transform.position.z);
-		baseRotation = Quaternion.LookRotation(transform.position);
+		baseRotation = transform.rotation;
 
 		worldState = GameObject.Find("WorldState");
     }

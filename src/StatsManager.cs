@@ -204,8 +204,8 @@ public class StatsManager : MonoBehaviour {
     }
 
     private bool CalculateCritical(int reflex) {
-        int foundValue = Random.Range(0, maximumPossibleReflex - reflex);
-        if (foundValue <= reflex) {
+        int foundValue = Random.Range(0, maximumPossibleReflex);
+        if (foundValue < reflex) {
             return true;
         }
 

@@ -68,7 +68,9 @@ public class WorldState : MonoBehaviour {	// Holds information about the current
 
 	void DrawActionQueue(){
 		GUI.BeginGroup (new Rect (10, 10, (Screen.width/2), 50));
-		GUI.Box (new Rect  (0, 0, Screen.width / turnOrder.Count, 50), "");
+		if (turnOrder.Count != 0) {
+			GUI.Box (new Rect  (0, 0, Screen.width / turnOrder.Count, 50), "");
+		}
 		GUI.skin = playerActionSkin;
 		
 		foreach(GameObject entry in turnOrder){
@@ -100,7 +102,7 @@ public class WorldState : MonoBehaviour {	// Holds information about the current
 			}else{
 				for(int i = 0; i < newTurnOrder.Count; i++){
 					comparisonCharacter = ((GameObject)newTurnOrder[i]).GetComponent<OldCharacter>();
-					if((i+1) == newTurnOrder.Count && comparisonCharacter.Speed > newCharacter.Speed){
+					if((i+1) == newTurnOrder.Count && comparisonCharacter.Speed >= newCharacter.Speed){
 						insertIndex = newTurnOrder.Count;
 						break;
 					}

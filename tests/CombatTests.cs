@@ -33,6 +33,16 @@ public class CombatTests : PlayerTest
     }
 
     [Fact]
+    public void AHighReflexMakesOnlySomeAttacksCritical()
+    {
+        Record(300);
+        var player = GameObject.FindGameObjectWithTag("Player").GetComponent<Character>();
+        player.CharacterStats[ResourceManager.Stats.Reflex] = 50;
+        var damages = Enumerable.Range(0, 20).Select(i => StatsManager.GetInstance().CalculateDamage(player, Ogre)).Distinct();
+        Assert.Equal(2, damages.Count());
+    }
+
+    [Fact]
     public void TheNeutralizerEndsTheBattle()
     {
         Record(300, true);
@@ -81,21 +91,21 @@ public class CombatTests : PlayerTest
     {
         Do("load TestCombat", "wait 0.5");
         Assert.Contains("GUI Box (10,10) Player", Screen());
+        string Enemies() { return string.Join(",", GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<OldCharacter>()).Select(e => e.characterName + " " + e.healthPoints)); }
+        // The first choice is the first enemy
         Do("key Z", "key Z", "wait 4");
-        var hurt = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<OldCharacter>().healthPoints);
-        Assert.Contains(70, hurt);
+        Assert.Equal("Skeleton 70,Goblin 120", Enemies());
         Do("wait 5");
         Assert.Contains("[Log] It is my (Goblin) turn!", Engine.Log);
         Assert.Contains("GUI Box (10,10) Player", WaitFor("GUI Box (10,10) Player", 4));
-        // Two more attacks kill the Goblin; the next choice falls back to the Skeleton, the one left
-        for (int attack = 0; attack < 2; attack++) {
-            Do("key Z", "key Z", "wait 1");
+        // Down picks the Goblin, and three attacks kill it; the next choice falls back to the Skeleton, the one left
+        foreach (string pick in new[] { "key DownArrow", "wait 0", "wait 0" }) {
+            Do("key Z", pick, "key Z", "wait 1");
             WaitFor("GUI Button (100,620) [focused] Attack", 12);
         }
         int logged = Engine.Log.Count;
         Do("key Z", "key Z", "wait 9");
-        var left = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<OldCharacter>());
-        Assert.Equal("Skeleton 70", string.Join(",", left.Select(e => e.characterName + " " + e.healthPoints)));
+        Assert.Equal("Skeleton 20", Enemies());
         Assert.Contains("[Log] It is my (Skeleton) turn!", Engine.Log.Skip(logged));
         Assert.DoesNotContain(Engine.Log.Skip(logged), line => line.StartsWith("[Error]"));
     }

@@ -16,9 +16,10 @@ public class CoreTests : PlayerTest
         FileManager.AddNewStory("Met Capsulove");
         FileManager.AddNewStory("Met Capsulove");
         FileManager.AddNewStory("Beat the ogre");
+        FileManager.AddNewStory("Beat the");
         var stories = FileManager.LoadGamelogFromFile().Select(s => s.description.Split('\n')[0]).ToList();
-        Assert.Equal(3, stories.Count);
-        Assert.Equal(new[] { "Beat the ogre", "Met Capsulove" }, stories.Take(2));
+        Assert.Equal(4, stories.Count);
+        Assert.Equal(new[] { "Beat the", "Beat the ogre", "Met Capsulove" }, stories.Take(3));
         Assert.NotNull(FileManager.GetStoryByDescription("Beat the ogre - shared"));
         FileManager.DeleteGameLogFile();
         Assert.Empty(FileManager.LoadGamelogFromFile());
@@ -62,5 +63,15 @@ public class CoreTests : PlayerTest
         Assert.Equal(2, yes.IndexToMove);
         Assert.Equal(2, yes.ChoiceEventID);
         Assert.Equal(0, lines[1].Choices.Single(c => c.ChoiceText == "No").ChoiceEventID);
+        // Saved and loaded again, every line keeps its event and every choice its index and event
+        string Events(List<DialogueTree> saved) { return string.Join(",", saved.SelectMany(t => t.ListOfDialogueLines)
+            .Select(l => l.DialogueEventID + ":" + string.Join("/", l.Choices.Select(c => c.ChoiceText + c.IndexToMove + "=" + c.ChoiceEventID)))); }
+        foreach (string name in new[] { "Capsulove", "Leonidas" })
+        {
+            npc.npcName = name;
+            trees = FileManager.LoadDialogueFromFile(npc);
+            FileManager.SaveNpcDialogue(name, trees, 0);
+            Assert.Equal(Events(trees), Events(FileManager.LoadDialogueFromFile(npc)));
+        }
     }
 }

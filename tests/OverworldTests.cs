@@ -96,8 +96,18 @@ public class OverworldTests : PlayerTest
         Assert.Equal(0, Slot(0).ItemID);
         inventory.AddToInventory(new Antidote());
         Assert.Equal("Antidote", Slot(0).ItemName);
+        // Found items are given and taken by their amount
+        EventManager.GetInstance().FoundItem(2, 3, true);
+        EventManager.GetInstance().FoundItem(2, 1, false);
+        Assert.Contains("Amount: 2", Slot(2).amountText.GetComponent<Text>().text);
+        EventManager.GetInstance().FoundItem(2, 2, false);
+        Assert.Equal(0, Slot(2).ItemID);
         Do("key I", "click Canvas/CharacterPanel/InventoryPanel/Equipment/Weapon");
         Assert.Equal("Dagger", Slot(2).ItemName);
+        // With every slot used, a new kind of item is refused
+        foreach (int item in new[] { 3, 4, 5, 6, 8, 10 }) EventManager.GetInstance().FoundItem(item, 1, true);
+        Assert.Equal(8, Slot(7).ItemID);
+        Assert.Contains("[Error] WARNING: No available inventory space.", Engine.Log);
     }
 
     [Fact]

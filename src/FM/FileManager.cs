@@ -144,7 +144,10 @@ namespace FM
             List<string> listString = new List<string>();
 
             textAsset = (TextAsset) Resources.Load("Dialogue/" + npcName + "_dialogue", typeof(TextAsset));
-            reader = new StringReader(textAsset.text);
+            if (textAsset != null)
+            {
+                reader = new StringReader(textAsset.text);
+            }
 
             if (reader == null)
             {
@@ -156,9 +159,8 @@ namespace FM
                 {
                     listString.Add(line);
                 }
+                reader.Close();
             }
-
-            reader.Close();
 
             return listString;
         }
@@ -197,12 +199,20 @@ namespace FM
 
                             if (choices.ChoiceEventID != 0)
                             {
-                                secondObject.Add("event", choices.ChoiceEventID);
+                                JsonObject choiceEvent = new JsonObject();
+                                choiceEvent.Add("index", choices.IndexToMove);
+                                choiceEvent.Add("event", choices.ChoiceEventID);
+                                choiceObject[choices.ChoiceText] = choiceEvent;
                             }
                         }
 
                         secondObject.Add("choices", choiceObject);
                         choiceObject = new JsonObject();
+                    }
+
+                    if (dialogue.DialogueEventID != 0)
+                    {
+                        secondObject.Add("event", dialogue.DialogueEventID);
                     }
 
                     childArray.Add(secondObject);
@@ -708,15 +718,14 @@ namespace FM
                 {
                     JsonArray jsonArray = (JsonArray)jsonObj["Stories"];
 
-                    // convert json array list from file to string, removed "" and \ char
-                    string arrayList_string_update = jsonArray.ToString().Replace("\"", string.Empty);
-                    arrayList_string_update = arrayList_string_update.ToString().Replace("\\", string.Empty);
+                    // the descriptions of the stories in the file, "" removed
+                    var descriptions_update = jsonArray.Cast<JsonObject>().Select(story => story["description"].ToString().Replace("\"", string.Empty));
 
                     //convert descripton char from "" to none
                     string description_string = story_description.Replace("\"", string.Empty);
 
                     //only add when no same duplicated story
-                    if (arrayList_string_update.Contains(description_string) == false)
+                    if (descriptions_update.Contains(description_string) == false)
                     {
                         // create new dummy json object
                         JsonObject newStory = new JsonObject();
