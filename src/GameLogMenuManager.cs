@@ -158,7 +158,7 @@ public class GameLogMenuManager : ShareScrollListManager{
     }
     public void ShareGoogle()
     {
-        googleConnector.ExecuteActionAfterLogin(googleConnector.PostWall);
+        googleConnector.ExecuteActionAfterLogin(() => StartCoroutine(googleConnector.PostWall()));
     }
     private void AddStoryClick()
     {

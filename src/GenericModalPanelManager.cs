@@ -65,6 +65,7 @@ public class GenericModalPanelManager : MonoBehaviour {
         this.description.text = description_text;
 
         this.dontAskToogle.gameObject.SetActive(true);
+        this.dontAskToogle.isOn = false;
 
         yesButton.onClick.RemoveAllListeners();
         // Listeners run in the order they were added, so the caller's yes action runs before

@@ -164,6 +164,7 @@ public class GoogleManager:SocialNetwork
                     if(json.ContainsKey ("refresh_token") && !string.IsNullOrEmpty(json["refresh_token"]) ) 
                     {
                         PlayerPrefs.SetString (ResourceManager.PLAYER_PREFS_GOOGLE_REFRESH_TOKEN, json ["refresh_token"]);
+                        refreshToken = json ["refresh_token"];
                     }
                     result.Invoke();
                     yield break;
@@ -259,7 +260,7 @@ public class GoogleManager:SocialNetwork
 					yield return StartCoroutine (RefreshTokenRequest (isTokenValid));
 				} else if (downloader.error.Contains ("couldn't connect")) {
 					yield return new WaitForSeconds (ResourceManager.CHECK_INTERVAL);
-					VerifyCredentials (isTokenValid);
+					yield return StartCoroutine (VerifyCredentials (isTokenValid));
 				} else {
 					isTokenValid (false);
 					Debug.Log (downloader.error + " " + downloader.text);
@@ -317,6 +318,7 @@ public class GoogleManager:SocialNetwork
             if (json.ContainsKey("access_token"))
             {
                 accessToken = json ["access_token"];
+                PlayerPrefs.SetString (ResourceManager.PLAYER_PREFS_GOOGLE_ACCESS_TOKEN, accessToken);
                 isTokenValid(true);
                 yield break;
             }
@@ -327,6 +329,7 @@ public class GoogleManager:SocialNetwork
             yield break;
         }
         forceLogin = true;
+        isTokenValid(false);
         yield break;
     }
     
@@ -375,7 +378,8 @@ public class GoogleManager:SocialNetwork
         }
         if (string.IsNullOrEmpty(Old_youtube_url))
         {
-            string resumable_session_url = GetResumableSession(folder, title, message, media_size, media_type);
+            string resumable_session_url = null;
+            yield return StartCoroutine(GetResumableSession(folder, title, message, media_size, media_type, (url) => resumable_session_url = url));
 
             if (string.IsNullOrEmpty(resumable_session_url))
             {
@@ -399,10 +403,14 @@ public class GoogleManager:SocialNetwork
 
             if (web.responseHeaders.ContainsKey("STATUS"))
             {
-                if (web.responseHeaders["STATUS"].Contains("200"))
+                if (web.responseHeaders["STATUS"].Contains("200") || web.responseHeaders["STATUS"].Contains("201"))
                 {
                     JsonObject video_info = SimpleJson.DeserializeObject<JsonObject>(web.text);
                     yield return StartCoroutine(GetVideoStatus(video_info, callback, resumable_session_url, media_size));
+                }
+                else
+                {
+                    callback(false);
                 }
             }
             else
@@ -419,12 +427,12 @@ public class GoogleManager:SocialNetwork
         }
     }
     
-    private string GetResumableSession(string folder, string title, string message, string media_size, string media_type)
+    private IEnumerator GetResumableSession(string folder, string title, string message, string media_size, string media_type, Action<string> result)
     {
         string resumable_session_url = string.Empty;
         
         string video_info_json = JsonVideoInfo(title, message);
-        string content_lenght = video_info_json.Length.ToString();
+        string content_lenght = Encoding.UTF8.GetByteCount(video_info_json).ToString();
 
         Dictionary<string, string> headers = GetHeaderWithAccessTokenMedia(content_lenght, media_size, media_type);
         UTF8Encoding encoding = new UTF8Encoding();
@@ -434,7 +442,7 @@ public class GoogleManager:SocialNetwork
 
         WWW request = new WWW(url, encoding.GetBytes(video_info_json), headers);
 
-        while (!request.isDone) { };
+        yield return request;
 
         if (!string.IsNullOrEmpty(request.error))
         {
@@ -445,7 +453,7 @@ public class GoogleManager:SocialNetwork
         {
             resumable_session_url = request.responseHeaders["LOCATION"].ToString();
         }
-        return resumable_session_url;
+        result(resumable_session_url);
     }
     
     /* YOUTUBE INFO*/
@@ -525,7 +533,7 @@ public class GoogleManager:SocialNetwork
             yield break;
         }
         
-        if (web.responseHeaders["STATUS"].Contains("200"))
+        if (web.responseHeaders["STATUS"].Contains("200") || web.responseHeaders["STATUS"].Contains("201"))
         {
             JsonObject json = (JsonObject)SimpleJson.DeserializeObject(web.text);
 
@@ -540,8 +548,9 @@ public class GoogleManager:SocialNetwork
         {
             Notification.ShowMessage("Your youtube video is still being uploaded!");
         }
+        callback(false);
     }
-    public void PostWall()
+    public IEnumerator PostWall()
     {
         Dictionary<string, string> headers = new Dictionary<string, string>();
         headers.Add("Content-Type", "application/json");
@@ -566,7 +575,7 @@ public class GoogleManager:SocialNetwork
 
         WWW request = new WWW(ResourceManager.GOOGLE_POST_URL, encoding.GetBytes(json.ToString()), headers);
 
-        while (!request.isDone) { };
+        yield return request;
 
         if (!string.IsNullOrEmpty(request.error))
         {

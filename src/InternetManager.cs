@@ -76,7 +76,9 @@ public class InternetManager : MonoBehaviour {
     public static IEnumerator checkInternetConnectionWithGooglePing(Action<bool> action) {
         var www = new WWW(RM.ResourceManager.INTERNET_CHECK_URL);
         yield return www;
-        if (www.error != null) {
+        bool failed = www.error != null;
+        www.Dispose();
+        if (failed) {
             action(false);
             yield break;
         }

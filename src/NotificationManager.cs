@@ -11,6 +11,7 @@ public class NotificationManager : MonoBehaviour
     
     // The object that will be watched for assets being added to it
     private FileSystemWatcher m_Watcher;
+    private readonly object watcherLock = new object();
 
     private static NotificationManager notification;
     public GameObject NotificationPanel;
@@ -39,10 +40,13 @@ public class NotificationManager : MonoBehaviour
 
     public void Update()
     {
-        if (showNotificationOn)
+        lock (watcherLock)
         {
-            showNotificationBox();
-            hideNotificationBox();
+            if (showNotificationOn)
+            {
+                showNotificationBox();
+                hideNotificationBox();
+            }
         }
     }
 
@@ -83,7 +87,8 @@ public class NotificationManager : MonoBehaviour
 
     public void InitializeFileWatcherPrintScreen(string filePath)
     {
-        // Create a new FileSystemWatcher and set its properties.
+        // Create a new FileSystemWatcher and set its properties, in place of the last one.
+        if (m_Watcher != null) m_Watcher.Dispose();
         m_Watcher = new FileSystemWatcher();
         m_Watcher.Path = Path.GetDirectoryName(filePath);
 
@@ -91,7 +96,7 @@ public class NotificationManager : MonoBehaviour
         m_Watcher.Filter = Path.GetFileName(filePath);
 
         // Watch for file creation.
-        m_Watcher.NotifyFilter = NotifyFilters.CreationTime;
+        m_Watcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.CreationTime;
 
 
         m_Watcher.Created += OnCreatedScreen;
@@ -104,11 +109,20 @@ public class NotificationManager : MonoBehaviour
 
     private void OnCreatedScreen(object sender, FileSystemEventArgs e)
     {
-        if (loading != null) {
-			loading.loading = false;
-		}
-        notificationMessage = " Screenshot Captured! \n A screenshot was added to your " + ResourceManager.SCREEN_FOLDER + " folder.";
-        showNotificationOn = true;
+        // The watcher calls this on a worker thread; Update reads the same fields under the lock
+        lock (watcherLock)
+        {
+            if (loading != null) {
+                loading.loading = false;
+            }
+            notificationMessage = " Screenshot Captured! \n A screenshot was added to your " + ResourceManager.SCREEN_FOLDER + " folder.";
+            showNotificationOn = true;
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (m_Watcher != null) m_Watcher.Dispose();
     }
 
 }

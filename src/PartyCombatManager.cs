@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Facebook;
 using FM;
+using DB.Skill;
 
 /**
  * PartyCombatManager is responsible for receiving a skill from a party member and triggering that skill to be used on next opponent if that party member is utilizing
@@ -52,6 +53,7 @@ public class PartyCombatManager : MonoBehaviour {
 
 		yield return downloader; //waits till image is downloaded
 		Texture2D image = downloader.texture;
+		downloader.Dispose();
 		Sprite PicSprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), new Vector2(0.5f, 0), 1f);
 		friendPhoto.sprite = PicSprite;
 
@@ -70,7 +72,8 @@ public class PartyCombatManager : MonoBehaviour {
 
 		//set text to display along with the image selected by friend
 		if (currentFriendSkill.ContainsKey("friendName")) {
-			popupPanel.GetComponentInChildren<Text>().text = currentFriendSkill["friendName"]+"\n Skill: Waterspout";
+			popupPanel.GetComponentInChildren<Text>().text = currentFriendSkill["friendName"]+"\n Skill: " +
+				new SkillDatabase().GetSkillById(int.Parse(currentFriendSkill["skillID"].ToString())).SkillName;
 		} else {
 			Debug.LogError ("Cannot find friend Skill");
 		}

@@ -795,6 +795,7 @@ public class PartyManager : MonoBehaviour
                 yield return link;
 
                 AddImageToTwitterFriendBt(link, panel, newButton, button, twitterID);
+                link.Dispose();
             }
             else
             {                   

@@ -76,7 +76,7 @@ public class RequestManager : BaseDbManager
             String UserIDPlayerPrefs = PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_USER_ID);
             Request currentRequest = GetRequestBySocialNetwork(socialNetwork);
 
-            if (!string.IsNullOrEmpty(UserIDPlayerPrefs) || currentRequest.UserID == 0)
+            if (currentRequest != null && (!string.IsNullOrEmpty(UserIDPlayerPrefs) || currentRequest.UserID != 0))
             {
                 if (StoryID == 0 && FileID == 0)
                 {
@@ -161,7 +161,7 @@ public class RequestManager : BaseDbManager
                     googleManager.VideoID = null;
                     break;
                 }
-                else
+                else if (storyID == null && fileID == null)
                 {
                     Debug.LogError("StoryID and FileID are both empty");
                     break;

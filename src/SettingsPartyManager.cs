@@ -60,8 +60,6 @@ public class SettingsPartyManager : MonoBehaviour {
 
 	public void SycnFriends(){
 		closeSettingsPanel();
-		// When neither toggle is on, no branch runs and both stored flags keep their previous
-		// values before the menus open.
 		if(sycnFbToogle.isOn && sycnTwToogle.isOn){
 			Utils.SetBool(ResourceManager.PLAYER_PREFS_PARTY_FB,true);
 			Utils.SetBool(ResourceManager.PLAYER_PREFS_PARTY_TW,true);
@@ -71,6 +69,9 @@ public class SettingsPartyManager : MonoBehaviour {
 		}else if(sycnTwToogle.isOn){
 			Utils.SetBool(ResourceManager.PLAYER_PREFS_PARTY_FB,false);
 			Utils.SetBool(ResourceManager.PLAYER_PREFS_PARTY_TW,true);
+		}else{
+			Utils.SetBool(ResourceManager.PLAYER_PREFS_PARTY_FB,false);
+			Utils.SetBool(ResourceManager.PLAYER_PREFS_PARTY_TW,false);
 		}
 		partyManager.openMenus();
 	}

@@ -34,6 +34,7 @@ public class ShareImageManager : BaseDbManager
         currentImage.Height = img.Height;
         currentImage.Dimension = img.Width + "x" + img.Height;
         currentImage.Bit_depth = Image.GetPixelFormatSize(img.PixelFormat);
+        img.Dispose();
     }
 
     public IEnumerator SaveShareImage(Action<int> id, int idFile)

@@ -99,12 +99,13 @@ public class ShareModalPanelManager : MonoBehaviour
         googleButton.interactable = false;
         fbButton.interactable = false;
         twButton.interactable = false;
+        ytButton.interactable = false;
         yesButton.onClick.RemoveAllListeners();
-        yesButton.onClick.AddListener(yesEvent);
         UnityAction clAction = delegate { closePanel(true); };
-        // This close handler is added after yesEvent, so the caller's share action has already run
-        // when closePanel(true) checks the selection.
+        // This close handler is added before yesEvent, so the selection is checked before the
+        // caller's share action runs.
         yesButton.onClick.AddListener(clAction);
+        yesButton.onClick.AddListener(yesEvent);
         // The first Text under the yes button receives the caller's label, for example "Share"
         // from the game-log dialog.
         yesButton.GetComponentInChildren<Text>().text = YesBtText;
@@ -170,6 +171,7 @@ public class ShareModalPanelManager : MonoBehaviour
     }
     private void ChoiceImage(string description_text, string description_filedate, Texture2D imageTex)
     {
+        this.message.placeholder.GetComponent<Text>().text = ResourceManager.OPTIONAL_STORY_PLACE_HOLDER_TEXT;
         this.description.alignment = TextAnchor.MiddleLeft;
         // The filename and date are joined with a newline into one left-aligned description under
         // the image preview.

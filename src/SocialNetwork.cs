@@ -115,7 +115,7 @@ public abstract class SocialNetwork : MonoBehaviour {
 		 * We need to split then
 		 **/
 
-		string[] words = story.Split(new[] { '-' });
+		string[] words = story.Split(new[] { " - " }, 2, StringSplitOptions.None);
 		RequestManager requestManager = RequestManager.Instance ();
 		if (words.Count () == 2) {
 			string tweet = words [1];// remove the user

@@ -42,6 +42,7 @@ public class UserManager : BaseDbManager
             if (!userExists())
             {
                 yield return StartCoroutine(SaveObjectAndFindIDInt("user", user.toJson(), ResourceManager.USER_CREATE_URL, id));
+                yield break;
             }
             else
             {
@@ -53,6 +54,8 @@ public class UserManager : BaseDbManager
 
                     string userJson = user.toJson();
                     StartCoroutine(updateUser(idUser, userJson));
+                    id(idUser);
+                    yield break;
                 }
             }
         }

@@ -78,10 +78,10 @@ public class CombatTests : PlayerTest
     [Fact]
     public void FriendSkillShowsTheFriendAndIsUsedOnce()
     {
-        FM.FileManager.WritePartySkillFile("http://127.0.0.1:9/none.png", "Ana", 10);
+        FM.FileManager.WritePartySkillFile("http://127.0.0.1:9/none.png", "Ana", 1);
         Record(300);
         Do("wait 2.5", "click Canvas/FriendSkill");
-        Assert.Contains("Canvas/FriendPopup/Text: Ana |  Skill: Waterspout", Screen());
+        Assert.Contains("Canvas/FriendPopup/Text: Ana |  Skill: Smash", Screen());
         Assert.True(Ogre.Health < 300);
         Assert.Null(FM.FileManager.GetDummySkillParty());
     }

@@ -58,8 +58,8 @@ public class PartyTests : PlayerTest
     [InlineData(true, true, true, true)]
     [InlineData(true, false, true, false)]
     [InlineData(false, true, false, true)]
-    [InlineData(false, false, true, true)]
-    public void SyncSettingsAreSavedAndNoneKeepsThePrevious(bool facebook, bool twitter, bool savedFacebook, bool savedTwitter)
+    [InlineData(false, false, false, false)]
+    public void SyncSettingsAreSaved(bool facebook, bool twitter, bool savedFacebook, bool savedTwitter)
     {
         UM.Utils.SetBool(ResourceManager.PLAYER_PREFS_PARTY_FB, true);
         UM.Utils.SetBool(ResourceManager.PLAYER_PREFS_PARTY_TW, true);

@@ -69,6 +69,8 @@ public class SocialTests : PlayerTest
         Assert.Equal("1001", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_FB_FACEBOOK_ID));
         Assert.Equal("Arthur", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_FB_FIRST_NAME));
         Assert.Equal("min21", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_FB_AGE_RANGE));
+        // The new user's id comes back once, so the share has one request
+        Assert.Single(RequestManager.Instance().currentRequests);
         AddStory("Beat the ogre");
         Do("wait 3.2");
         Share("Beat the ogre", "Facebook");
@@ -99,6 +101,13 @@ public class SocialTests : PlayerTest
         Do("wait 1");
         Assert.Equal("3001", PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_GOOGLE_GOOGLE_ID));
         Assert.Contains(server.Posts, p => p.StartsWith("google "));
+        // The token's hour runs out in the same session: it is refreshed and the new one kept
+        string first = PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_GOOGLE_ACCESS_TOKEN);
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        var issued = (System.Collections.Generic.Dictionary<string, System.DateTime>)typeof(StandInServer).GetField("issued", flags).GetValue(server);
+        lock (typeof(StandInServer).GetField("codes", flags).GetValue(server)) issued[first] = System.DateTime.UtcNow.AddHours(-1);
+        Do("wait 1");
+        Assert.NotEqual(first, PlayerPrefs.GetString(ResourceManager.PLAYER_PREFS_GOOGLE_ACCESS_TOKEN));
         PlayerPrefs.SetString(ResourceManager.PLAYER_PREFS_GOOGLE_ACCESS_TOKEN, "expired");
         int refreshes = server.Calls.Count(c => c.Path.EndsWith("oauth2/v4/token"));
         Do("load MainMenu", "wait 1.2", "click Canvas/MainMenuPanel/Share", "wait 1");

@@ -25,14 +25,16 @@ public class TwitterTests : PlayerTest
         var restarted = StartServer();
         try
         {
-            Do("wait 3.2", "click " + List + "AddStory", "type SocialCanvas/InputDialog/Input Crossed the bridge", "click SocialCanvas/InputDialog/Yes");
-            Tweet("Crossed the bridge");
+            Do("wait 3.2", "click " + List + "AddStory", "type SocialCanvas/InputDialog/Input Arthur - Crossed the half-built bridge", "click SocialCanvas/InputDialog/Yes");
+            Tweet("Arthur - Crossed the half-built bridge");
             Assert.Contains("Your Tweet has been shared!", WaitFor("Your Tweet has been shared!"));
-            Assert.Contains(restarted.Posts, p => p.StartsWith("twitter Crossed the bridge") && p.EndsWith(ResourceManager.TWITTER_PROFILE));
+            Assert.Contains(restarted.Posts, p => p.StartsWith("twitter Arthur - Crossed the half-built bridge") && p.EndsWith(ResourceManager.TWITTER_PROFILE));
             Do("wait 3.2");
-            Tweet("Crossed the bridge");
+            Tweet("Arthur - Crossed the half-built bridge");
             Assert.Contains("This story was already shared in Twitter", WaitFor("GenericDialog/Title"));
             Assert.Contains(restarted.Records("request"), r => (string)r["SocialNetwork"] == "Twitter" && r["StoryID"] != null);
+            // The request keeps the text after the name, hyphen and all
+            Assert.Contains(restarted.Records("request"), r => ((string)r["Description"] ?? "").StartsWith("Crossed the half-built bridge\n"));
             Do("click SocialCanvas/GenericDialog/Yes");
             Assert.Contains("You can not share the same twitter message twice", WaitFor("You can not share"));
             Assert.Contains("SocialCanvas/ShareOverlay/TwitterLogOut/Text", Screen());

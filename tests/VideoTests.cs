@@ -66,6 +66,12 @@ public class VideoTests : PlayerTest
         Do("wait 1.2", "click Canvas/MainMenuPanel/Share", "click SocialCanvas/ShareOverlay/ShareMenu/VideoClips");
         Assert.Contains("VideoView/Content/ShareItem(Clone)/Description: video1.mp4", Screen());
         Assert.Contains(Engine.Log, l => l.Contains("Could not read a frame of broken.mp4"));
+        // YouTube picked in a video dialog and cancelled is not picked in the next story dialog
+        Do("click SocialCanvas/ShareOverlay/SelectPanel/VideoView/Content/video1.mp4", "click SocialCanvas/ShareDialog/YouTube", "click SocialCanvas/ShareDialog/Cancel",
+            "click SocialCanvas/ShareOverlay/SelectPanel/Back", "click SocialCanvas/ShareOverlay/ShareMenu/GameLog", "click SocialCanvas/ShareOverlay/SelectPanel/AddStory", "type SocialCanvas/InputDialog/Input Made a clip",
+            "click SocialCanvas/InputDialog/Yes", "click SocialCanvas/ShareOverlay/SelectPanel/GameLogView/Content/Made a clip", "click SocialCanvas/ShareDialog/Yes");
+        Assert.Contains("Please choose one or more social networks", Screen());
+        Do("click SocialCanvas/ShareDialog/Cancel", "wait 3.2", "click SocialCanvas/ShareOverlay/SelectPanel/Back", "click SocialCanvas/ShareOverlay/ShareMenu/VideoClips");
         Do("click SocialCanvas/ShareOverlay/SelectPanel/VideoView/Content/video1.mp4");
         Assert.Equal(ResourceManager.VIDEO_WIDTH, Find<UnityEngine.UI.Image>("SocialCanvas/ShareDialog/Icon").sprite.texture.width);
         Assert.NotEqual("", Player.Execute("type SocialCanvas/ShareDialog/TitleEdit My clip"));
