@@ -79,17 +79,14 @@ public class InventoryManager : MonoBehaviour {
 
                 playerInventory.IncrementEmptySlot();
             }
-            if (itemTransform == null)
+            if (itemTransform != null)
             {
-                Debug.LogError("WARNING: No available inventory space.");
+                itemTransform.GetComponent<OWItem>().IncrementAmountLabel();
                 return;
             }
-            itemTransform.GetComponent<OWItem>().IncrementAmountLabel();
         }
-        else
-        {
-            Debug.LogError("WARNING: No available inventory space.");
-        }
+        // No inventory, or no slot for a new kind of item
+        Debug.LogError("WARNING: No available inventory space.");
     }
 
     public void RemoveFromInventory(int itemID)
