@@ -169,7 +169,7 @@ public class CMBTPlayer : Character {
 
             case ResourceManager.CombatState.Attacking:
                 Enemy enemy = GameObject.FindGameObjectWithTag ("Enemy").GetComponent<Enemy> ();
-                int damage = ThisStatsManager.CalculateDamage (this, GameObject.FindGameObjectWithTag ("Enemy").GetComponent<Enemy> ());
+                int damage = ThisStatsManager.CalculateDamage (this, enemy);
                 // The enemy's health is lowered by the full damage value with no lower bound here.
                 enemy.Health -= damage;
                 ThisCombatManager.DisplayPopup (System.Convert.ToString (damage), GameObject.FindGameObjectWithTag ("Enemy"));
@@ -303,7 +303,6 @@ public class CMBTPlayer : Character {
      */ 
     void IncreaseEnemyTrait(ResourceManager.PersonalityTrait personalityTrait, int value) {
         // Always the first object tagged Enemy, the same target the actions use.
-        Enemy tempEnemy = GameObject.FindGameObjectWithTag ("Enemy").GetComponent<Enemy> ();
-        tempEnemy.IncreaseTrait(personalityTrait,value);
+        GameObject.FindGameObjectWithTag ("Enemy").GetComponent<Enemy> ().IncreaseTrait(personalityTrait,value);
     }
 }

@@ -109,8 +109,8 @@ public class CombatState : MonoBehaviour {
     }
 
     public void UpdateListOfCharacters() {
-        GameObject byeCharacter = ListOfCharacters[0];
+        GameObject firstCharacter = ListOfCharacters[0];
         ListOfCharacters.RemoveAt(0);
-        ListOfCharacters.Add(byeCharacter);
+        ListOfCharacters.Add(firstCharacter);
     }
 }

@@ -183,11 +183,10 @@ public class DialogueManager : MonoBehaviour {
         foreach (Choice choice in choices)
         {
             GameObject choiceResponse = Instantiate(dialoguePrefabButton);
-            var tempChoice = choice;
             choiceResponse.GetComponentInChildren<Text>().text = choice.ChoiceText;
 
             choiceResponse.GetComponent<Button>().onClick.RemoveAllListeners();
-            UnityEngine.Events.UnityAction action = () => { OnChoicesButtonClick(tempChoice); };
+            UnityEngine.Events.UnityAction action = () => { OnChoicesButtonClick(choice); };
             choiceResponse.GetComponent<Button>().onClick.AddListener(action);
             choiceResponse.transform.SetParent(panelManager.choicesPanel.transform);
         }

@@ -71,7 +71,7 @@ public class InventoryManager : MonoBehaviour {
             Transform itemTransform = playerInventory.FindItemByItemID(item.ItemID);
             if (itemTransform == null && playerInventory.HasEmptySlots())
             {
-                itemTransform = characterManager.inventoryPanel.transform.GetChild((int) playerInventory.emptySlotIndex);
+                itemTransform = characterManager.inventoryPanel.transform.GetChild(playerInventory.emptySlotIndex);
 
                 itemTransform.GetComponent<OWItem>().ItemID = item.ItemID;
                 itemTransform.GetComponent<OWItem>().ChangeItemName(item.Name);

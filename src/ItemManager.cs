@@ -23,47 +23,20 @@ public class ItemManager : MonoBehaviour {
 
     void Start() {
         ListOfItemsInGame = new List<Item>();
-        Potion potion = new Potion();
-        ListOfItemsInGame.Add(potion);
-
-        Gold gold = new Gold();
-        ListOfItemsInGame.Add(gold);
-
-        WoodenStick woodenStick = new WoodenStick();
-        ListOfItemsInGame.Add(woodenStick);
-
-        Shield shield = new Shield();
-        ListOfItemsInGame.Add(shield);
-
-        Broadsword broadsword = new Broadsword();
-        ListOfItemsInGame.Add(broadsword);
-
-        Dagger dagger = new Dagger();
-        ListOfItemsInGame.Add(dagger);
-
-        Lance lance = new Lance();
-        ListOfItemsInGame.Add(lance);
-
-        Longsword longsword = new Longsword();
-        ListOfItemsInGame.Add(longsword);
-
-        Antidote antidote = new Antidote();
-        ListOfItemsInGame.Add(antidote);
-
-        CapsuloveLetter capsuloveLetter = new CapsuloveLetter();
-        ListOfItemsInGame.Add(capsuloveLetter);
-
-        ScrollofSpeech scrollOfSpeech = new ScrollofSpeech();
-        ListOfItemsInGame.Add(scrollOfSpeech);
-
-        Neutralizer neutralizer = new Neutralizer();
-        ListOfItemsInGame.Add(neutralizer);
-
-        Bomb bomb = new Bomb();
-        ListOfItemsInGame.Add(bomb);
-
-        DaggerOffHand daggerOffHand = new DaggerOffHand();
-        ListOfItemsInGame.Add(daggerOffHand);
+        ListOfItemsInGame.Add(new Potion());
+        ListOfItemsInGame.Add(new Gold());
+        ListOfItemsInGame.Add(new WoodenStick());
+        ListOfItemsInGame.Add(new Shield());
+        ListOfItemsInGame.Add(new Broadsword());
+        ListOfItemsInGame.Add(new Dagger());
+        ListOfItemsInGame.Add(new Lance());
+        ListOfItemsInGame.Add(new Longsword());
+        ListOfItemsInGame.Add(new Antidote());
+        ListOfItemsInGame.Add(new CapsuloveLetter());
+        ListOfItemsInGame.Add(new ScrollofSpeech());
+        ListOfItemsInGame.Add(new Neutralizer());
+        ListOfItemsInGame.Add(new Bomb());
+        ListOfItemsInGame.Add(new DaggerOffHand());
     }
 
     public static ItemManager GetInstance() {

@@ -145,7 +145,7 @@ public class OWCharacterUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Initializes the maxVales for the Sliders for the character panel.
+    /// Initializes the maxValues for the Sliders for the character panel.
     /// This is so the sliders know what max they should currently be at.
     /// </summary>
     public void InitializeCharacterInformationSliders()

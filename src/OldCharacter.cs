@@ -217,7 +217,7 @@ public class OldCharacter : MonoBehaviour {
 			SetInControl(false);
 			// Runs once, on the frame the character reaches its start point, after it has given up
 			// acting and control.
-			GetWorldState().GetComponent<WorldState>().SetTurnState(3);
+			GetWorldState().GetComponent<WorldState>().SetTurnState(TurnStateType.UPDATE_TURN_ORDER);
 		}
 	}
 }

@@ -13,9 +13,9 @@ public class Quest {
         TargetNPC = string.Empty;
     }
 
-    public Quest(string newQuestName, string newQuestDescrip, string newQuestObject, string newTargetNPC) {
+    public Quest(string newQuestName, string newQuestDescription, string newQuestObject, string newTargetNPC) {
         QuestName = newQuestName;
-        QuestDescription = newQuestDescrip;
+        QuestDescription = newQuestDescription;
         QuestObjective = newQuestObject;
         TargetNPC = newTargetNPC;
     }

@@ -73,8 +73,7 @@ public class Shop : MonoBehaviour {
 	{
 		foreach(ShopItem shopItem in itemsToSell)
 		{
-			ShopItem tempItem = shopItem;
-			GameObject newButton = Instantiate(defaultButton) as GameObject;
+			GameObject newButton = Instantiate(defaultButton);
 			newButton.name = shopItem.thisItem.Name;
 
 			ShopItemStruct theseTexts = newButton.GetComponent<ShopItemStruct>();
@@ -87,7 +86,7 @@ public class Shop : MonoBehaviour {
 			newButton.GetComponent<Button>().onClick.AddListener(
 				() => 
 				{ 
-					SellItem(tempItem); 
+					SellItem(shopItem); 
 				}
 			);
 

@@ -85,6 +85,6 @@ public class TestCharacter : OldCharacter {
 
         yield return new WaitForSeconds(2f);
 
-        GetWorldState().GetComponent<WorldState>().SetTurnState(TurnStateType.BATTLE_START);
+        GetWorldState().GetComponent<WorldState>().SetTurnState(TurnStateType.UPDATE_TURN_ORDER);
     }
 }

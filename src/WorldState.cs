@@ -56,7 +56,7 @@ public class WorldState : MonoBehaviour {	// Holds information about the current
 		case 2:				// Iterate new round, pass control to top character
 			giveControl();
 			break;
-		case 3:				// Update turn order, give control to top character
+		case TurnStateType.UPDATE_TURN_ORDER:	// Update turn order, give control to top character
 			updateTurnOrder();
 			break;
 		}
