@@ -19,7 +19,7 @@ using UTwitter;
  * Manager of GameLog menu, this one menu will insert all gamelogs in json files, than you can
  * choose what gamelog you want share.
  * Note: this script refers in each scroll element you have button and take optional arguments:
- * image (for gamelog is null) and title (insert a titleED-Script custom).
+ * image (for gamelog is null) and title.
  * */
 public class GameLogMenuManager : ShareScrollListManager{
 

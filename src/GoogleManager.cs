@@ -72,19 +72,19 @@ public class GoogleManager:SocialNetwork
         LogOutBt.onClick.AddListener(LogOut);
     }
     
-    private Dictionary<string, string> GetHeaderWithAccessToken(string content_lenght, string content_type)
+    private Dictionary<string, string> GetHeaderWithAccessToken(string content_length, string content_type)
     {
 		Dictionary<string, string> headers = new Dictionary<string, string>();
 		headers.Add("Host", ResourceManager.GOOGLE_HOST_API);
         headers.Add("Authorization", " Bearer " + accessToken);
-        headers.Add("Content-Length", content_lenght);
+        headers.Add("Content-Length", content_length);
         headers.Add("Content-Type",  content_type);
         return headers;
     }
 
-    private Dictionary<string, string> GetHeaderWithAccessTokenMedia(string content_lenght, string media_size, string media_type)
+    private Dictionary<string, string> GetHeaderWithAccessTokenMedia(string content_length, string media_size, string media_type)
     {
-        Dictionary<string, string> headers = GetHeaderWithAccessToken(content_lenght, "application/json; charset=UTF-8");
+        Dictionary<string, string> headers = GetHeaderWithAccessToken(content_length, "application/json; charset=UTF-8");
         headers.Add("X-Upload-Content-Length", media_size);
         headers.Add("X-Upload-Content-Type", media_type);
         return headers;
@@ -432,9 +432,9 @@ public class GoogleManager:SocialNetwork
         string resumable_session_url = string.Empty;
         
         string video_info_json = JsonVideoInfo(title, message);
-        string content_lenght = Encoding.UTF8.GetByteCount(video_info_json).ToString();
+        string content_length = Encoding.UTF8.GetByteCount(video_info_json).ToString();
 
-        Dictionary<string, string> headers = GetHeaderWithAccessTokenMedia(content_lenght, media_size, media_type);
+        Dictionary<string, string> headers = GetHeaderWithAccessTokenMedia(content_length, media_size, media_type);
         UTF8Encoding encoding = new UTF8Encoding();
 
         string url = string.Format(ResourceManager.YOUTUBE_UPLOAD_URL + "?uploadType={0}&part={1}",
@@ -515,13 +515,13 @@ public class GoogleManager:SocialNetwork
         }
     }
     
-    private IEnumerator CheckVideoStatus(System.Action<bool> callback, string resumable_session_url, string content_lenght)
+    private IEnumerator CheckVideoStatus(System.Action<bool> callback, string resumable_session_url, string content_length)
     {
         Dictionary<string, string> headers = new Dictionary<string, string>();
         headers.Add("X-HTTP-Method-Override", "PUT");
         headers.Add("Authorization", " Bearer " + accessToken);
         headers.Add("Content-Length", "0");
-        headers.Add("Content-Range", "bytes */" + content_lenght);
+        headers.Add("Content-Range", "bytes */" + content_length);
 
         WWW web = new WWW(resumable_session_url, null, headers);
         

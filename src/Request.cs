@@ -17,8 +17,8 @@ public class Request
     public string toJson()
     {
         JsonObject json = Utils.convertObjectAttributesToJSON(this);
-        JsonObject agregator = new JsonObject();
-        agregator.Add("request", json);
-        return agregator.ToString();
+        JsonObject aggregator = new JsonObject();
+        aggregator.Add("request", json);
+        return aggregator.ToString();
     }
 }

@@ -15,8 +15,8 @@ public class ShareFile
     public string toJson()
     {
         JsonObject json = Utils.convertObjectAttributesToJSON(this);
-        JsonObject agregator = new JsonObject();
-        agregator.Add("file", json);
-        return agregator.ToString();
+        JsonObject aggregator = new JsonObject();
+        aggregator.Add("file", json);
+        return aggregator.ToString();
     }
 }

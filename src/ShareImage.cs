@@ -15,8 +15,8 @@ public class ShareImage
     public string toJson()
     {
         JsonObject json = Utils.convertObjectAttributesToJSON(this);
-        JsonObject agregator = new JsonObject();
-        agregator.Add("image", json);
-        return agregator.ToString();
+        JsonObject aggregator = new JsonObject();
+        aggregator.Add("image", json);
+        return aggregator.ToString();
     }
 }

@@ -66,8 +66,8 @@ public class ShareModalPanelManager : MonoBehaviour
     {
         // The trigger flips the flag on every click, selected or not, so clicking a greyed network
         // button selects it again.
-        UnityAction EventWt = delegate { DisableOrEnableButton(twButton); };
-        UM.Utils.AddEventTrigger(EventWt, EventTriggerType.PointerClick, twButton);
+        UnityAction EventTw = delegate { DisableOrEnableButton(twButton); };
+        UM.Utils.AddEventTrigger(EventTw, EventTriggerType.PointerClick, twButton);
         UnityAction EventFb = delegate { DisableOrEnableButton(fbButton); };
         UM.Utils.AddEventTrigger(EventFb, EventTriggerType.PointerClick, fbButton);
         UnityAction EventYT = delegate { DisableOrEnableButton(ytButton); };
@@ -101,18 +101,18 @@ public class ShareModalPanelManager : MonoBehaviour
         twButton.interactable = false;
         ytButton.interactable = false;
         yesButton.onClick.RemoveAllListeners();
-        UnityAction clAction = delegate { closePanel(true); };
+        UnityAction shareCloseAction = delegate { closePanel(true); };
         // This close handler is added before yesEvent, so the selection is checked before the
         // caller's share action runs.
-        yesButton.onClick.AddListener(clAction);
+        yesButton.onClick.AddListener(shareCloseAction);
         yesButton.onClick.AddListener(yesEvent);
         // The first Text under the yes button receives the caller's label, for example "Share"
         // from the game-log dialog.
         yesButton.GetComponentInChildren<Text>().text = YesBtText;
         cancelButton.onClick.RemoveAllListeners();
         cancelButton.onClick.AddListener(cancelEvent);
-        UnityAction cnAction = delegate { closePanel(false); };
-        cancelButton.onClick.AddListener(cnAction);
+        UnityAction cancelCloseAction = delegate { closePanel(false); };
+        cancelButton.onClick.AddListener(cancelCloseAction);
         this.title.text = title;
         editButton.onClick.RemoveAllListeners();
         // Listeners are cleared first so repeated Choice calls do not stack several edit toggles
@@ -244,8 +244,7 @@ public class ShareModalPanelManager : MonoBehaviour
     {
         // The whole texture becomes the sprite at one pixel per unit, pivoted at bottom centre.
         // imageTex must not be null, because its width and height are read.
-        Sprite spr = Sprite.Create(imageTex, new Rect(0, 0, imageTex.width, imageTex.height), new Vector2(0.5f, 0f), 1.0f); //Pivot 0 start bottom 1 top
-        this.iconImage.sprite = spr;
+        this.iconImage.sprite = Sprite.Create(imageTex, new Rect(0, 0, imageTex.width, imageTex.height), new Vector2(0.5f, 0f), 1.0f); //Pivot 0 start bottom 1 top
         this.iconImage.gameObject.SetActive(true);
     }
     /// <summary>

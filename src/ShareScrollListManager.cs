@@ -97,9 +97,8 @@ public abstract class ShareScrollListManager : MonoBehaviour
             if (item.icon != null)
             {
                 if (Utils.isErrorImage(item.icon)) errors = true;
-                var tex = Sprite.Create(item.icon, new Rect(0, 0, item.icon.width, item.icon.height),
+                newValue.icon.sprite = Sprite.Create(item.icon, new Rect(0, 0, item.icon.width, item.icon.height),
                     new Vector2(0.5f, 0), 1f);
-                newValue.icon.sprite = tex;
             }
             else
             {
@@ -107,8 +106,7 @@ public abstract class ShareScrollListManager : MonoBehaviour
             }
 
             newValue.button.onClick.RemoveAllListeners();
-            var item1 = item;
-            UnityEngine.Events.UnityAction uploadAction = () => { ShareDialogBox(item1); };
+            UnityEngine.Events.UnityAction uploadAction = () => { ShareDialogBox(item); };
             newValue.button.onClick.AddListener(uploadAction);
 
             //Add to panel

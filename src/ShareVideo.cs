@@ -19,8 +19,8 @@ public class ShareVideo
     public string toJson()
     {
         JsonObject json = Utils.convertObjectAttributesToJSON(this);
-        JsonObject agregator = new JsonObject();
-        agregator.Add("video", json);
-        return agregator.ToString();
+        JsonObject aggregator = new JsonObject();
+        aggregator.Add("video", json);
+        return aggregator.ToString();
     }
 }

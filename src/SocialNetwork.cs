@@ -60,12 +60,12 @@ public abstract class SocialNetwork : MonoBehaviour {
 		Notification.ShowMessage ("An error has occurred.\n" + " Please verify your internet connection or try again later.");
 	}
 
-	protected virtual void GenericPostSuccessMessage(string type_sn_post) {
-		Notification.ShowMessage ("Your " + type_sn_post + " has been shared! ");
+	protected virtual void GenericPostSuccessMessage(string postType) {
+		Notification.ShowMessage ("Your " + postType + " has been shared! ");
 	}
 
-	protected virtual void GenericError(string sn_message) {
-		Notification.ShowMessage ("An error has occurred. " +  sn_message);
+	protected virtual void GenericError(string message) {
+		Notification.ShowMessage ("An error has occurred. " +  message);
 	}
 
 	protected virtual void GenericJsonErrorTreatment(Dictionary<string,string> json , string access_denied_key) {
