@@ -67,7 +67,7 @@ public class FriendPermissionsManager : MonoBehaviour
                         NormalToogle.isOn = true;
                     }
                     
-                    FriendPermissionPanel.gameObject.SetActive(true);
+                    FriendPermissionPanel.SetActive(true);
                     currentFriendID = friendID;
                     currentSocialNetwork = socialNetwork;
                 }
@@ -82,7 +82,7 @@ public class FriendPermissionsManager : MonoBehaviour
      
     public void closePermissionPanel()
     {
-        FriendPermissionPanel.gameObject.SetActive(false);
+        FriendPermissionPanel.SetActive(false);
     }
 
     public void onAcceptPermissionsClick()

@@ -157,14 +157,14 @@ public class PartyManager : MonoBehaviour
     }
     void initRefreshButtons()
     {
-        if (!AllFriendsBt.GetComponent<Button>().interactable)
+        if (!AllFriendsBt.interactable)
          {
              refresh_All = true;
              refresh_Tw = false;
              refresh_Fb = false;
          }
         
-         else if (!TwFriendsBt.GetComponent<Button>().interactable)
+         else if (!TwFriendsBt.interactable)
          {
              refresh_Tw = true;
              refresh_Fb = false;
@@ -189,7 +189,7 @@ public class PartyManager : MonoBehaviour
         }
         else
         {
-            TwSycnDisableError();
+            TwSyncDisableError();
         }
     }
 
@@ -203,7 +203,7 @@ public class PartyManager : MonoBehaviour
         }
         else
         {
-            FbSycnDisableError();
+            FbSyncDisableError();
         }
     }
 
@@ -217,7 +217,7 @@ public class PartyManager : MonoBehaviour
 
     void InitOrRefreshAllSocialNetworkFriends()
     {
-        if (!AllFriendsBt.GetComponent<Button>().interactable && refresh_All)
+        if (!AllFriendsBt.interactable && refresh_All)
             {
             UM.Utils.ClearContentPanel(ContentPanelFriends);
                 ActivateAllInternetComponents();
@@ -227,13 +227,11 @@ public class PartyManager : MonoBehaviour
                 refresh_All = false;
                 if (UM.Utils.GetBool(ResourceManager.PLAYER_PREFS_PARTY_FB) == true)
                 {
-                    Action a = () => { populateFbFriendList(ContentPanelFriends); };
-                    facebookManager.ExecuteActionAfterLogin(a);
+                    facebookManager.ExecuteActionAfterLogin(() => { populateFbFriendList(ContentPanelFriends); });
                 }
                 if (UM.Utils.GetBool(ResourceManager.PLAYER_PREFS_PARTY_TW) == true)
                 {
-                    Action a = () => { populateTwFriendList(ContentPanelFriends); };
-                    twitterManager.ExecuteActionAfterLogin(a);
+                    twitterManager.ExecuteActionAfterLogin(() => { populateTwFriendList(ContentPanelFriends); });
                 }
 
             }
@@ -247,12 +245,12 @@ public class PartyManager : MonoBehaviour
 
     void InitComponents(Button currentBt,Button bt1, Button bt2, GameObject gridView, GameObject gridViewDisable1, GameObject gridViewDisable2)
     {
-        currentBt.GetComponent<Button>().interactable = false;
-        bt1.GetComponent<Button>().interactable = true;
-        bt2.GetComponent<Button>().interactable = true;
-        gridViewDisable1.gameObject.SetActive(false);
-        gridViewDisable2.gameObject.SetActive(false);
-        gridView.gameObject.SetActive(true);
+        currentBt.interactable = false;
+        bt1.interactable = true;
+        bt2.interactable = true;
+        gridViewDisable1.SetActive(false);
+        gridViewDisable2.SetActive(false);
+        gridView.SetActive(true);
 
         shortCutsManager.DisablePartyShortCut = false;
     }
@@ -302,7 +300,7 @@ public class PartyManager : MonoBehaviour
     public void openPartyMenu()
     {
         openSettingMenu();
-        PanelParty.gameObject.SetActive(true);
+        PanelParty.SetActive(true);
 
     }
 
@@ -364,7 +362,7 @@ public class PartyManager : MonoBehaviour
         refresh_All = false;
         refresh_Fb = false;
         refresh_Tw = false;      
-        PanelParty.gameObject.SetActive(false);
+        PanelParty.SetActive(false);
         DisableInternetAndSocialNetworkComponents();
         
         }
@@ -381,9 +379,9 @@ public class PartyManager : MonoBehaviour
         return false;
     }
 
-    void DisableOtherSocialNetworkLayerComponents(SocialNetwork sc, Button LogOutBt)
+    void DisableOtherSocialNetworkLayerComponents(SocialNetwork socialNetwork, Button LogOutBt)
     {
-        sc.Disable();
+        socialNetwork.Disable();
         LogOutBt.gameObject.SetActive(false);
     }
 
@@ -481,7 +479,7 @@ public class PartyManager : MonoBehaviour
     }
     void InitOrRefreshFacebookFriends()
     {
-        if (!FbFriendsBt.GetComponent<Button>().interactable)
+        if (!FbFriendsBt.interactable)
         {
             DisableOtherSocialNetworkLayerComponents(twitterManager, twLogOutBtParty);
             if (refresh_Fb)
@@ -495,8 +493,7 @@ public class PartyManager : MonoBehaviour
                 
                 refresh_Fb = false;
                 
-                   Action a = () => { populateFbFriendList(ContentPanelFbFriends); };
-                    facebookManager.ExecuteActionAfterLogin(a);
+                   facebookManager.ExecuteActionAfterLogin(() => { populateFbFriendList(ContentPanelFbFriends); });
                 }
                     else
                 {
@@ -652,7 +649,7 @@ public class PartyManager : MonoBehaviour
 
     public void InitOrRefreshTwitterFriends()
     {
-        if (!TwFriendsBt.GetComponent<Button>().interactable)
+        if (!TwFriendsBt.interactable)
         {
             DisableOtherSocialNetworkLayerComponents(facebookManager, fbLogOutBtParty);
             if (refresh_Tw)
@@ -666,8 +663,7 @@ public class PartyManager : MonoBehaviour
                 
                 refresh_Tw = false;
                 
-                   Action a = () => { populateTwFriendList(ContentPanelTwFriends); };
-                    twitterManager.ExecuteActionAfterLogin(a);
+                   twitterManager.ExecuteActionAfterLogin(() => { populateTwFriendList(ContentPanelTwFriends); });
                 }
                 else
                 {
@@ -688,14 +684,14 @@ public class PartyManager : MonoBehaviour
             if (friendsIDS != null)
             {
 
-                JsonArray jo = (JsonArray)friendsIDS["ids"];
+                JsonArray friendIDs = (JsonArray)friendsIDS["ids"];
 
                 //Get the ids of user friends 
-                List<string> allTwFriendsList = UM.Utils.JsonArrayToStringList(jo);
+                List<string> allTwFriendsList = UM.Utils.JsonArrayToStringList(friendIDs);
 
                 Action<JsonObject> getAllTwIDsAction = ((JsonObject twIDs) => {
 
-                    GetAPOTwFriends(twIDs, allTwFriendsList, panel);
+                    GetTwFriendsWhoPlay(twIDs, allTwFriendsList, panel);
 
                     //Update Database
                     SaveOrUpdateUserInfo();
@@ -711,7 +707,7 @@ public class PartyManager : MonoBehaviour
 
     }
 
-    void GetAPOTwFriends(JsonObject twUsersDatabase, List<string> allTwFriendsList, Transform panel)
+    void GetTwFriendsWhoPlay(JsonObject twUsersDatabase, List<string> allTwFriendsList, Transform panel)
     {
 
         if (twUsersDatabase != null)
@@ -1042,14 +1038,14 @@ public class PartyManager : MonoBehaviour
         
     }
 
-    void TwSycnDisableError()
+    void TwSyncDisableError()
     {
         notificationManager.ShowMessage("Twitter sync is disabled!");
         notificationManager.loading.loading = false;
         
     }
 
-    void FbSycnDisableError()
+    void FbSyncDisableError()
     {
         notificationManager.ShowMessage("Facebook sync is disabled!");
         notificationManager.loading.loading = false;

@@ -13,8 +13,8 @@ public class PartyMember
     public string toJson()
     {
         JsonObject json = Utils.convertObjectAttributesToJSON(this);
-        JsonObject agregator = new JsonObject();
-        agregator.Add("party_member", json);
-        return agregator.ToString();
+        JsonObject aggregator = new JsonObject();
+        aggregator.Add("party_member", json);
+        return aggregator.ToString();
     }
 }

@@ -13,8 +13,8 @@ public class PartyRelationship
     public string toJson()
     {
         JsonObject json = Utils.convertObjectAttributesToJSON(this);
-        JsonObject agregator = new JsonObject();
-        agregator.Add("party_relationship", json);
-        return agregator.ToString();
+        JsonObject aggregator = new JsonObject();
+        aggregator.Add("party_relationship", json);
+        return aggregator.ToString();
     }
 }

@@ -51,11 +51,11 @@ public class SettingsPartyManager : MonoBehaviour {
 		// already has in the scene.
 		if(PlayerPrefs.HasKey( ResourceManager.PLAYER_PREFS_PARTY_FB )) sycnFbToogle.isOn = Utils.GetBool(ResourceManager.PLAYER_PREFS_PARTY_FB);
 		if(PlayerPrefs.HasKey( ResourceManager.PLAYER_PREFS_PARTY_TW ))	sycnTwToogle.isOn = Utils.GetBool(ResourceManager.PLAYER_PREFS_PARTY_TW);
-		settingsPanel.gameObject.SetActive(true);
+		settingsPanel.SetActive(true);
 	}
 
 	public void closeSettingsPanel(){
-		settingsPanel.gameObject.SetActive(false);      
+		settingsPanel.SetActive(false);      
 	}
 
 	public void SycnFriends(){
