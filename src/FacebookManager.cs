@@ -290,8 +290,8 @@ public class FacebookManager:SocialNetwork
 		if(friendsList != null)
 		{
 			Notification.loading.loading  = false;
-			JsonArray data = (JsonArray)(friendsList)["data"];
-			if((data as List<object>).Count > 0)
+			JsonArray data = (JsonArray)friendsList["data"];
+			if(data.Count > 0)
 			{
 				return data;	
 			}
@@ -301,12 +301,12 @@ public class FacebookManager:SocialNetwork
 	
 	public IEnumerator GetProfileImage(string userID, Action<WWW> imageLink)
 	{
-		WWW url = new WWW(ResourceManager.FACEBOOK_GRAPH_API_URL + userID + ResourceManager.FACEBOOK_IMAGE_PROFILE_SETTINGS);
+		WWW downloader = new WWW(ResourceManager.FACEBOOK_GRAPH_API_URL + userID + ResourceManager.FACEBOOK_IMAGE_PROFILE_SETTINGS);
 		
 		Debug.Log("Retrieving Facebook Texture");
 		
-		yield return url;
-		imageLink(url);
+		yield return downloader;
+		imageLink(downloader);
 	}
 	
 	public void SendDialogRequest()
@@ -315,8 +315,8 @@ public class FacebookManager:SocialNetwork
 		string targetID = null;
 		if(data != null)
 		{
-			string id_Friend = ((JsonObject)(data as List<object>)[0])["id"].ToString();
-			string friendName = ((JsonObject)(data as List<object>)[0])["name"].ToString();
+			string id_Friend = ((JsonObject)data[0])["id"].ToString();
+			string friendName = ((JsonObject)data[0])["name"].ToString();
 			
 			Debug.Log("id Friend:"+id_Friend);
 			Debug.Log("friendName Friend:"+friendName);

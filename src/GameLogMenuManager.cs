@@ -48,13 +48,13 @@ public class GameLogMenuManager : ShareScrollListManager{
     {
         AddStoryBt.gameObject.SetActive(true);
         gameLogMenuManager.enabled = true;
-        ScrollViewGamelog.gameObject.SetActive(true);
+        ScrollViewGamelog.SetActive(true);
         base.Enable();
     }
     public override void Disable()
     {
         AddStoryBt.gameObject.SetActive(false);
-        ScrollViewGamelog.gameObject.SetActive(false);
+        ScrollViewGamelog.SetActive(false);
         gameLogMenuManager.enabled = false;
         base.Disable();
     }

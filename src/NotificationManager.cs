@@ -55,7 +55,7 @@ public class NotificationManager : MonoBehaviour
         timeIntroShow -= Time.deltaTime;
         if (timeIntroShow < 0)
         {
-            NotificationPanel.gameObject.SetActive(false);
+            NotificationPanel.SetActive(false);
             showNotificationOn = false;
             timeIntroShow = 3;
         }
@@ -63,7 +63,7 @@ public class NotificationManager : MonoBehaviour
 
     void showNotificationBox()
     {
-        NotificationPanel.gameObject.SetActive(true);
+        NotificationPanel.SetActive(true);
         NotificationText.text = notificationMessage;
     }
 

@@ -28,13 +28,13 @@ public partial class ScreenshotMenuManager : ShareScrollListFilesManager
     public override void Enable()
     {
         screenshotMenuManager.enabled = true;
-        ScrollViewScreenshots.gameObject.SetActive(true);
+        ScrollViewScreenshots.SetActive(true);
         base.Enable();
     }
 
     public override void Disable()
     {
-        ScrollViewScreenshots.gameObject.SetActive(false);
+        ScrollViewScreenshots.SetActive(false);
         screenshotMenuManager.enabled = false;
         base.Disable();
     }

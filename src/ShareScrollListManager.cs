@@ -139,12 +139,12 @@ public abstract class ShareScrollListManager : MonoBehaviour
 
     public virtual void Enable()
     {
-        selectPanel.gameObject.SetActive(true);
+        selectPanel.SetActive(true);
     }
 
     public virtual void Disable()
     {
-        selectPanel.gameObject.SetActive(false);
+        selectPanel.SetActive(false);
     }
     #endregion
 

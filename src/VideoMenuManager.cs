@@ -40,7 +40,7 @@ public partial class VideoMenuManager : ShareScrollListFilesManager
     public override void Enable()
     {
         videoMenuManager.enabled = true;
-        ScrollViewVideos.gameObject.SetActive(true);
+        ScrollViewVideos.SetActive(true);
         base.Enable();
     }
 
@@ -58,7 +58,7 @@ public partial class VideoMenuManager : ShareScrollListFilesManager
 
     public override void Disable()
     {
-        ScrollViewVideos.gameObject.SetActive(false);
+        ScrollViewVideos.SetActive(false);
         videoMenuManager.enabled = false;
         base.Disable();
     }
