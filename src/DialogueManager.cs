@@ -71,7 +71,7 @@ public class DialogueManager : MonoBehaviour {
 
             SetDialogueText(dialogueTree.NpcOwnerOfDT, dialogue.MessageText, listOfChoices);
             PanelManager.SetChoicesPanelState(true);
-            activeNPC.GetComponent<NPC>().CurrentInteractionState = ResourceManager.InteractionState.Default;
+            activeNPC.CurrentInteractionState = ResourceManager.InteractionState.Default;
         }
         else
         {

@@ -135,10 +135,10 @@ public class OWUIManager : MonoBehaviour
         hudCharacterClass.GetComponentInChildren<Text>().text = newClass;
     }
 
-    public void UpdateCharacterInformationInHUD(string characterName, int characterLevel, string characterclass,
+    public void UpdateCharacterInformationInHUD(string characterName, int characterLevel, string characterClass,
         int maxHealth, int maxMana, int health, int mana)
     {
-        SetCharacterTextInHUD(characterName, characterLevel, characterclass);
+        SetCharacterTextInHUD(characterName, characterLevel, characterClass);
         UpdateHealthPanel(maxHealth, health);
         UpdateManaPanel(maxMana, mana);
     }

@@ -152,13 +152,13 @@ public class StatsManager : MonoBehaviour {
 
             foundDamage -= System.Convert.ToInt32((foundDamage / maximumPossibleStrength) * defendingCharacter.CharacterStats[ResourceManager.Stats.Strength]);
 
-            if ((attackingCharacter.GetComponent<Character>().IsPlayer)&&(weapon.ItemID != 0)) {
+            if ((attackingCharacter.IsPlayer)&&(weapon.ItemID != 0)) {
                 var enemyResistance = defendingCharacter.GetComponent<Enemy>().OgreScript.EnemyResistances[weapon.WeaponAttack];
                 foundDamage += System.Convert.ToInt32(foundDamage * (enemyResistance));
             }
 
-            if ((weapon.StatusEffect != ResourceManager.StatusEffects.None)&&(!defendingCharacter.GetComponent<Character>().StatusEffects[weapon.StatusEffect])) {
-                defendingCharacter.GetComponent<Character>().StatusEffects[weapon.StatusEffect] = true;
+            if ((weapon.StatusEffect != ResourceManager.StatusEffects.None)&&(!defendingCharacter.StatusEffects[weapon.StatusEffect])) {
+                defendingCharacter.StatusEffects[weapon.StatusEffect] = true;
                 this.ThisCombatManager.AddEffectToEnemyEffectsText(weapon.StatusEffect.ToString());
             }
 
